@@ -115,7 +115,7 @@ public class BlockMover : MonoBehaviour
 		else
 		{
 			if (FromBlockClass.info.type == Block.Type.BLUE &&
-				ToBlockClass.info.type == Block.Type.NONE)
+				ToBlockClass.info.type == Block.Type.RED)
 			{
 				// 青は移動すると、レベルが一つ下がるため、0になるときは出来ないようにする。
 				if (FromBlockClass.info.level >= ToBlockClass.info.level) { return true; }
@@ -125,7 +125,7 @@ public class BlockMover : MonoBehaviour
 					return false;
 				}
 			}
-			else if (FromBlockClass.info.type == Block.Type.NONE &&
+			else if (FromBlockClass.info.type == Block.Type.RED &&
 					 ToBlockClass.info.type == Block.Type.BLUE)
 			{
 				// 青は移動すると、レベルが一つ下がるため、0になるときは出来ないようにする。
@@ -157,9 +157,9 @@ public class BlockMover : MonoBehaviour
 				}
 			}
 			else if (FromBlockClass.info.type == Block.Type.YELLOW &&
-					 ToBlockClass.info.type == Block.Type.NONE)
+					 ToBlockClass.info.type == Block.Type.RED)
 			{
-				// A yellow block can never move onto an empty cell, whatever the levels.
+				// A yellow block can never move onto a red block, whatever the levels.
 				if (common.tuto.isOJT () && is_play_move) { common.tuto.showInstantAdvice (StringManager.Instance.get ("ADVICE_UNITE_SAME_YELLOW")); }
 				return false;
 			}
@@ -204,9 +204,9 @@ public class BlockMover : MonoBehaviour
 		}
 
 		// Only a blue mover yields WIN or OPEN. Pairs that passed the check with another mover,
-		// such as NONE onto BLUE or YELLOW onto BLUE, fall through to CANT_MERGE.
+		// such as RED onto BLUE or YELLOW onto BLUE, fall through to CANT_MERGE.
 		if (FromBlockClass.info.type == Block.Type.BLUE &&
-			ToBlockClass.info.type == Block.Type.NONE &&
+			ToBlockClass.info.type == Block.Type.RED &&
 			FromBlockClass.info.level >= ToBlockClass.info.level) { return MergeResult.WIN; }
 
 		if (FromBlockClass.info.type == Block.Type.BLUE &&
@@ -471,12 +471,12 @@ public class BlockMover : MonoBehaviour
 		foreach (Transform t in blockList.transform)
 		{
 			Block checkBlockClass = t.GetComponent<Block>();
-			// Every block, empty ones included, becomes touchable again. is_movable is only ever
+			// Every block, red ones included, becomes touchable again. is_movable is only ever
 			// set to true here.
 			checkBlockClass.info.is_touchable = true;
 
-			// ブロックが空白の時は処理をパス
-			if (checkBlockClass.info.type == Block.Type.NONE) { continue; }
+			// 赤ブロックは自分から動けないので処理をパス
+			if (checkBlockClass.info.type == Block.Type.RED) { continue; }
 
 			foreach (Transform p in blockList.transform)
 			{

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
-using Stores;
 
 
 public class GameService : Tack.SingletonMonoBehaviour<GameService> {

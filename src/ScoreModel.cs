@@ -42,7 +42,7 @@ public class ScoreModel : Tack.SingletonMonoBehaviour<ScoreModel>
     {
         // A new game saves 0 so the next init starts from zero; a continued game saves the current
         // score so it can resume.
-        if (boot == GameService.BOOT.NEW)
+        if (boot == GameService.BOOT.INIT)
         {   //始めからの場合
             SaveWrapper.setInt(KeyDefine.LAST_CURRENT_SCORE, 0);
         }

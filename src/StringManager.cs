@@ -41,7 +41,7 @@ public class StringManager : MonoBehaviour
         _setLang();
     }
 
-    public string get(string key, string[] replace_args)
+    public string get(string key, params string[] replace_args)
     {
         StringMaster stringMaster = _stringMasterTable.get(key);
 
@@ -66,17 +66,6 @@ public class StringManager : MonoBehaviour
         }
 
         return s;
-    }
-
-    public string get(string key, string replace_arg = null)
-    {
-        string[] replace_args = null;
-        if (replace_arg != null)
-        {
-            replace_args = new string[] { replace_arg };
-        }
-
-        return get(key, replace_args);
     }
 
     private string _getStrByLang(StringMaster stringMaster)

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Grants a fixed number of uses per new game and turns up to TARGET_MAX_NUM gray blocks per use
+/// Grants a fixed number of uses per new game and turns up to TARGET_MAX_NUM red blocks per use
 /// into level-1 yellow blocks.
 /// </summary>
 public class ThunderManager : MonoBehaviour
@@ -40,7 +40,7 @@ public class ThunderManager : MonoBehaviour
 
     /// <summary>
     /// Returns -1 when no uses remain. Otherwise it returns the number of chosen blocks plus one,
-    /// because count starts at 1 and grows with every block added. With seven gray blocks
+    /// because count starts at 1 and grows with every block added. With seven red blocks
     /// available, it returns 8.
     /// </summary>
     public int check() {
@@ -57,7 +57,7 @@ public class ThunderManager : MonoBehaviour
         // ブロックランダム化
         foreach (var block in blockList.transform.GetComponentsInChildren<Transform>())
         {
-            // Shuffling the sibling order makes the first gray children met below a random pick
+            // Shuffling the sibling order makes the first red children met below a random pick
             // rather than the same blocks each time.
             int random_sibling_index = Random.Range(0, blockList.transform.childCount);
             block.SetSiblingIndex(random_sibling_index);
@@ -67,7 +67,7 @@ public class ThunderManager : MonoBehaviour
         foreach (Transform block in blockList.transform) {
             info = block.GetComponent<Block>().info;
 
-            if (info.type != Block.Type.GRAY) continue;
+            if (info.type != Block.Type.RED) continue;
 
             targetBlockList.Add(block);
             if (count++ >= TARGET_MAX_NUM) break;

@@ -41,7 +41,7 @@ public class MusicManager : MonoBehaviour {
 
 	public void save(GameService.BOOT boot){
 
-		if (boot == GameService.BOOT.DEFAULT) {
+		if (boot == GameService.BOOT.INIT) {
 			//ゲームオーバー時は序章から
 			SaveWrapper.setInt (KeyDefine.LAST_MUSIC_ID, START_ID);
 		}else{

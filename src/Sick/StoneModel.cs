@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UniRx;
 
 namespace Sick {
 public class StoneModel: Tack.SingletonMonoBehaviour<StoneModel> {

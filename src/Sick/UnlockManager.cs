@@ -1,5 +1,4 @@
 using UnityEngine;
-using UniRx;
 
 namespace Sick {
 public class UnlockManager : MonoBehaviour {
