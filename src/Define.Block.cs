@@ -41,8 +41,8 @@ public class BlockManager : MonoBehaviour {
     }
 
     public void save(GameService.BOOT boot) {
-        // A first boot writes only the id counter and skips the board and wait list.
-        if(boot == GameService.BOOT.First) {
+        // A fresh start (INIT) writes only the id counter and skips the board and wait list.
+        if(boot == GameService.BOOT.INIT) {
             SaveWrapper.setInt(KeyDefine.LAST_BLOCK_ID, 1);
         }
         else {

@@ -1,0 +1,63 @@
+/// <summary>
+/// Save keys. A name ending in _ is a prefix; callers append an id.
+/// </summary>
+public static class KeyDefine {
+	public const string ADVICE_INDEX = "advice_index";
+	public const string AD_BANNER_TYPE = "ad_banner_type";
+	public const string AD_INTERSTITIAL_TYPE = "ad_interstitial_type";
+	public const string BGM_ON = "bgm_on";
+	public const string BOOT_COUNT = "boot_count";
+	public const string COLLECTION_COUNT_ID_ = "collection_count_id_";
+	public const string CURRENT_SCORE = "current_score";
+	public const string CURRENT_STONE_COUNT = "current_stone_count";
+	public const string CURRENT_VERSION = "current_version";
+	public const string DATETIME_APP_QUIT = "datetime_app_quit";
+	public const string FIRST_VERSION = "first_version";
+	public const string GAMEOVER_COUNT = "gameover_count";
+	public const string HIGH_BLUE_CREATE_LEVEL = "high_blue_create_level";
+	public const string HIGH_DEFEAT_LEVEL = "high_defeat_level";
+	public const string HIGH_GET_LEVEL = "high_get_level";
+	public const string HIGH_RED_APPEAR_LEVEL = "high_red_appear_level";
+	public const string HIGH_SCORE = "high_score";
+	public const string HIGH_SCORE_FOR_SAVE = "high_score_for_save";
+	public const string HIGH_TURN = "high_turn";
+	public const string HIGH_YELLOW_CREATE_LEVEL = "high_yellow_create_level";
+	public const string IS_AGREED_POLICY = "is_agreed_policy";
+	public const string IS_GOT_GAMEOVER_STONE = "is_got_gameover_stone";
+	public const string IS_GOT_REWARD_STONE = "is_got_reward_stone";
+	public const string IS_HIGH_SCORE_GAME = "is_high_score_game";
+	public const string IS_LAST_BLOCK_SAVED = "is_last_block_saved";
+	public const string IS_RETRY_GAMEOVER = "is_retry_gameover";
+	public const string LAST_BLOCK_ID = "last_block_id";
+	public const string LAST_CURRENT_SCORE = "last_current_score";
+	public const string LAST_CURRENT_TURN = "last_current_turn";
+	public const string LAST_MAX_LEVEL_BLUE = "last_max_level_blue";
+	public const string LAST_MAX_LEVEL_DEFEAT = "last_max_level_defeat";
+	public const string LAST_MAX_LEVEL_GET = "last_max_level_get";
+	public const string LAST_MAX_LEVEL_RED = "last_max_level_red";
+	public const string LAST_MAX_LEVEL_YELLOW = "last_max_level_yellow";
+	public const string LAST_MUSIC_ID = "last_music_id";
+	public const string LAST_RED_BLOCK_APPEAR_COUNT = "last_red_block_appear_count";
+	public const string LAST_THUNDER_COUNT = "last_thunder_count";
+	public const string LOWEST_SCORE = "lowest_score";
+	public const string MISSION_DONE_ID_ = "mission_done_id_";
+	public const string MISSION_UNLOCKED_ID_ = "mission_unlocked_id_";
+	public const string NETWORK_AD_TYPE = "network_ad_type";
+	public const string PLAY_COUNT = "play_count";
+	public const string PURCHASE_COUNT_ID_ = "purchase_count_id_";
+	public const string RARE_UNLOCK_LEVEL = "rare_unlock_level";
+	public const string REVIEW_DONE = "review_done";
+	public const string SAVE_BLOCK_ID_ = "save_block_id_";
+	public const string SAVE_WAIT_BLOCK_COUNT = "save_wait_block_count";
+	public const string SAVE_WAIT_BLOCK_ID_ = "save_wait_block_id_";
+	public const string SELECTED_LANG = "selected_lang";
+	public const string SHOW_BANNER_AD = "show_banner_ad";
+	public const string SHOW_INTERSTITIAL_AD = "show_interstitial_ad";
+	public const string SOUND_ON = "sound_on";
+	public const string TOTAL_ALL_SCORE = "total_all_score";
+	public const string TOTAL_CURRENT_SCORE = "total_current_score";
+	public const string TUTORIAL_IS_COMPLETE_ACHIVEMENT_ID_ = "tutorial_is_complete_achivement_id_";
+	public const string TUTORIAL_IS_COMPLETE_ALL_ACHIVEMENTS = "tutorial_is_complete_all_achivements";
+	public const string TUTORIAL_IS_COMPLETE_ON_FIRST_DEMO = "tutorial_is_complete_on_first_demo";
+	public const string VIBRATION_ON = "vibration_on";
+}

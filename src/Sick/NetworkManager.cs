@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Sick {
+// Marks CommonClasses' network slot; it holds nothing.
+public class NetworkManager : MonoBehaviour {
+}
+}
