@@ -51,7 +51,7 @@ namespace GoogleMobileAds.Api
 		static RewardBasedVideoAd _instance;
 		public static RewardBasedVideoAd Instance { get { return _instance ?? (_instance = new RewardBasedVideoAd()); } }
 
-		public event EventHandler OnAdLoaded, OnAdFailedToLoad, OnAdOpening, OnAdStarted, OnAdClosed, OnAdLeavingApplication;
+		public event EventHandler<EventArgs> OnAdLoaded, OnAdFailedToLoad, OnAdOpening, OnAdStarted, OnAdClosed, OnAdLeavingApplication;
 		public event EventHandler<Reward> OnAdRewarded;
 
 		bool _loaded;
@@ -60,7 +60,7 @@ namespace GoogleMobileAds.Api
 		{
 			_loaded = !string.IsNullOrEmpty(unitId);
 			Debug.Log("AdMob: reward video " + unitId + (_loaded ? " loaded" : " failed to load"));
-			_raise(_loaded ? OnAdLoaded : OnAdFailedToLoad);
+			_raise(_loaded ? OnAdLoaded : OnAdFailedToLoad, EventArgs.Empty);
 		}
 
 		public bool IsLoaded() { return _loaded; }
@@ -70,12 +70,18 @@ namespace GoogleMobileAds.Api
 			if (!_loaded) { Debug.Log("AdMob: reward video not loaded, nothing shown"); return; }
 			_loaded = false;
 			Debug.Log("AdMob: reward video shown to the end, rewarded and closed");
-			_raise(OnAdOpening);
-			_raise(OnAdStarted);
-			if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
-			_raise(OnAdClosed);
+			_raise(OnAdOpening, EventArgs.Empty);
+			_raise(OnAdStarted, EventArgs.Empty);
+			_raise(OnAdRewarded, new Reward());
+			_raise(OnAdClosed, EventArgs.Empty);
 		}
 
-		void _raise(EventHandler handler) { if (handler != null) handler(this, EventArgs.Empty); }
+		// The ad outlives scenes: handlers of a destroyed behaviour are skipped.
+		void _raise<T>(EventHandler<T> handler, T args)
+		{
+			if (handler == null) return;
+			foreach (EventHandler<T> h in handler.GetInvocationList())
+				if (!(h.Target is UnityEngine.Object owner) || owner != null) h(this, args);
+		}
 	}
 }
