@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +19,9 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", _dir);
 		Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
 		Engine.reset();
+		// The game hooks the reward-video events once a process; each test's scene needs its own.
+		typeof(AdMobRewardManager).GetField("rewardBasedEventHandlersSet", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		Area730.Notifications.AndroidNotifications.scheduled.Clear();
 		Scenes.register();
 		Debug.onLog += _log;
 	}
