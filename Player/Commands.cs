@@ -20,7 +20,7 @@ public static class Commands
 	public static void start(string scene, TextWriter output) {
 		Engine.loadScene(scene);
 		Engine.run(SETTLE);
-		foreach (var line in snapshot()) output.WriteLine(line.Key + ": " + line.Value);
+		_print(output, snapshot());
 	}
 
 	// Runs one command line and prints what it changed; false once the game has quit.
@@ -33,7 +33,12 @@ public static class Commands
 
 		switch (words[0]) {
 			case "wait":
-				Engine.run(float.Parse(rest, CultureInfo.InvariantCulture));
+				float seconds;
+				if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) {
+					output.WriteLine("usage: wait SECONDS");
+					return true;
+				}
+				Engine.run(seconds);
 				settle = false;
 				break;
 			case "board":
@@ -98,6 +103,7 @@ public static class Commands
 			return false;
 		}
 		Vector2 point = Camera.main.WorldToScreenPoint(block.transform.position);
+		Input.setMousePosition(point);
 		IT_Gesture.raiseSwipe(new SwipeInfo(point, dir * 90f));
 		return true;
 	}
@@ -157,6 +163,9 @@ public static class Commands
 				s["row " + row] = string.Join(" ", line);
 			}
 		}
+
+		var icon = GameObject.Find("TestBlock/Icon");
+		if (icon != null && icon.GetComponent<SpriteRenderer>().sprite != null) s["icon"] = icon.GetComponent<SpriteRenderer>().sprite.name;
 
 		_text(s, "score", "UICanvas/Scores/CurrentScore");
 		_text(s, "total", "UICanvas/Scores/TotalScore");

@@ -52,7 +52,7 @@ public static class Scenes
 	public static void main() {
 		camera();
 
-		// Canvases come first: the services look them up in their Awake.
+		// Awake runs once the whole scene is built, in the order the components are added here.
 		var canvases = obj(null, "Canvases");
 		uiCanvas(canvases);
 		menuListCanvas(canvases);
@@ -145,7 +145,6 @@ public static class Scenes
 		button(view, "CloseButton", "menu_close");
 
 		var list = ui(ui(view, "ScrollView"), "List");
-		row(list, "purchase_from_main_screen", "WORD_STONE");
 		row(list, "review", "WORD_REVIEW");
 		row(list, "mail", "WORD_CLAIM");
 		row(list, "tutorial", null);
@@ -163,8 +162,9 @@ public static class Scenes
 		}
 
 		var config = ui(view, "ConfigView");
-		image(button(config, "RetryButton", "retry"), "Icon");
-		label(config.transform.Find("RetryButton").gameObject, "WORD_RETRY");
+		var retry = button(config, "RetryButton", "retry");
+		image(retry, "Icon");
+		label(retry, "WORD_RETRY");
 		var switches = ui(config, "SwitchContainer");
 		ui(ui(switches, "BgmSwitch"), "Toggle", typeof(Toggle));
 		ui(ui(switches, "SoundSwitch"), "Toggle", typeof(Toggle));
