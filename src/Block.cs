@@ -146,7 +146,7 @@ public class Block : MonoBehaviour
 
 			if( common.record.updateMaxLevelRecord(KeyDefine.HIGH_BLUE_CREATE_LEVEL, info.level) )
 			{
-				if( bc.manager.isUpdateTickerShowable(fromBlockClass.info.level) )
+				if( bc.manager.isUpdateTickerShowable(info.level) )
 					GameObject.FindObjectOfType<TickerManager>().add( StringManager.Instance.get("TICKER_MAX_BLUE_UPDATE", info.level.ToString()) );
 			}
 			this._makeBlueNotification( info.level );

@@ -133,6 +133,7 @@ public class ScoreModel : Tack.SingletonMonoBehaviour<ScoreModel>
         high_score = Mathf.Max(high_score, MIN_VAL);
         SaveWrapper.setInt(KeyDefine.HIGH_SCORE, high_score);
         _scoreNotification();
+        NotificationCenter.DefaultCenter.PostNotification(this, "onBestScoreChange");
     }
     public void setLowestScore(int score)
     {
@@ -198,6 +199,7 @@ public class ScoreModel : Tack.SingletonMonoBehaviour<ScoreModel>
         total_all_score = temp;
         SaveWrapper.setInt(KeyDefine.TOTAL_ALL_SCORE, total_all_score);
         _scoreNotification();
+        NotificationCenter.DefaultCenter.PostNotification(this, "onTotalScoreChange");
     }
 
 
