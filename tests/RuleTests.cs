@@ -207,6 +207,18 @@ public class RuleTests : PlayTest
 		Assert.Equal(shown, seen.Contains(S("TICKER_BOSS_ALERT", (level - 1).ToString())));
 	}
 
+	// A new blue record shows its ticker from the merged level 6.
+	[Theory]
+	[InlineData(5, false)]
+	[InlineData(6, true)]
+	public void blueRecordTickerFromLevel6(int level, bool shown) {
+		startPlaying();
+		pair("B" + (level - 1), "B" + (level - 1));
+		run("swipe 2 2 up");
+		Assert.Equal(level.ToString(), screen["blue"]);
+		Assert.Equal(shown, tickersSeen().Contains(S("TICKER_MAX_BLUE_UPDATE", level.ToString())));
+	}
+
 	// The music moves to the next track only on a new blue or yellow maximum.
 	[Fact]
 	public void nextTrackOnlyOnANewMaximum() {
@@ -481,6 +493,15 @@ public class RuleTests : PlayTest
 		Assert.True(SaveWrapper.getBool(KeyDefine.MISSION_UNLOCKED_ID_ + 19));
 		Assert.True(SaveWrapper.getBool(KeyDefine.MISSION_UNLOCKED_ID_ + 23));
 		Assert.False(SaveWrapper.getBool(KeyDefine.MISSION_UNLOCKED_ID_ + 14));
+	}
+
+	// While playing, a best and a total score that reach a mission complete it at once.
+	[Fact]
+	public void scoreMissionsCompleteWhilePlaying() {
+		startPlaying();
+		common.score.attachCurrentScore(1000);
+		var done = Enumerable.Range(1, 24).Where(i => SaveWrapper.getBool(KeyDefine.MISSION_DONE_ID_ + i));
+		Assert.Equal(new[] { 13, 17, 18 }, done);
 	}
 
 	//---------- rare panels ----------
