@@ -11,10 +11,7 @@ public class ReviewManager : MonoBehaviour {
 		SaveWrapper.setBool(KeyDefine.REVIEW_DONE, true);
 	}
 
-	// The OS review popup; only iOS has one.
+	// The OS review popup: only iOS has one, so this Android build shows none.
 	public void RequestReviewPopUpForIos() {
-#if UNITY_IOS
-		UnityEngine.iOS.Device.RequestStoreReview();
-#endif
 	}
 }
