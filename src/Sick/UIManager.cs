@@ -296,6 +296,7 @@ namespace Sick
                             // closing the store returns to the move dialog.
                             GameService.is_purchase_mode = true;
                             common.row.createRowsFromMaster("purchase");
+                            is_item_open = true;
                             onButtonClick("menu_open");
                             common.ui.itemListCanvasView.DOAnchorPos(new Vector3(0, 0, 0), 0).SetEase(Ease.InOutElastic);
                         }
@@ -307,6 +308,7 @@ namespace Sick
                         if (_isButtonPushable())
                         {
                             common.row.createRowsFromMaster("purchase");
+                            is_item_open = true;
                             onButtonClick("menu_open");
                             common.ui.itemListCanvasView.DOAnchorPos(new Vector3(0, 0, 0), 0).SetEase(Ease.InOutElastic);
                         }
