@@ -18,12 +18,16 @@ public abstract class GameTest : IDisposable
 	protected GameTest() {
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", _dir);
 		Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
-		Engine.reset();
-		// The game hooks the reward-video events once a process; each test's scene needs its own.
-		typeof(AdMobRewardManager).GetField("rewardBasedEventHandlersSet", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Area730.Notifications.AndroidNotifications.scheduled.Clear();
-		Scenes.register();
+		_newRun();
 		Debug.onLog += _log;
+	}
+
+	void _newRun() {
+		Engine.reset();
+		// The game hooks the reward-video events once a process; each run's scene needs its own.
+		typeof(AdMobRewardManager).GetField("rewardBasedEventHandlersSet", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		Scenes.register();
 	}
 
 	public void Dispose() {
@@ -52,6 +56,24 @@ public abstract class GameTest : IDisposable
 		return printed;
 	}
 
+	// The next start in the same save folder, as a new run of the program.
+	protected string restart() {
+		_newRun();
+		string printed = start("main");
+		Engine.run(3);
+		return printed;
+	}
+
+	// Runs frames until cond holds or max seconds of game time have passed.
+	protected bool waitUntil(Func<bool> cond, float max = 20f) {
+		for (int i = 0; i < max * 60 && !cond(); i++) Engine.frame();
+		return cond();
+	}
+
+	protected static string S(string key, params string[] args) {
+		return StringManager.Instance.get(key, args);
+	}
+
 	// One typed command; returns what it printed.
 	protected string run(string line) {
 		var output = new StringWriter();
@@ -63,9 +85,11 @@ public abstract class GameTest : IDisposable
 	protected CommonClasses common => GameObject.Find("CommonClasses").GetComponent<CommonClasses>();
 	protected BlockClasses bc => GameObject.Find("BlockClasses").GetComponent<BlockClasses>();
 
-	protected Block blockAt(int col, int row) {
-		return GameObject.Find("BlockList").transform.Cast<Transform>().Select(t => t.GetComponent<Block>())
-			.Last(b => b.info.col_pos == col && b.info.row_pos == row);
+	// The active block on that cell, or null.
+	protected Block cell(int col, int row) {
+		var list = GameObject.Find("BlockList");
+		return list == null ? null : list.transform.Cast<Transform>().Select(t => t.GetComponent<Block>())
+			.LastOrDefault(b => b != null && b.gameObject.activeSelf && b.info.col_pos == col && b.info.row_pos == row);
 	}
 
 	// Lays out the board, top row first, one cell a word as `board` prints it: "B2 R3 Y1 .. ..".
@@ -74,18 +98,14 @@ public abstract class GameTest : IDisposable
 			var cells = rows[r].Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			for (int col = 0; col < cells.Length; col++) {
 				if (cells[col] == "..") continue;
-				var block = blockAt(col, rows.Length - 1 - r);
+				var block = cell(col, rows.Length - 1 - r);
 				var info = new Block.BlockInfo();
 				info.type = cells[col][0] == 'R' ? Block.Type.RED : cells[col][0] == 'B' ? Block.Type.BLUE : Block.Type.YELLOW;
 				info.level = int.Parse(cells[col].Substring(1));
 				bc.manager.updateBlockInfo(block.gameObject, info);
 			}
 		}
-		StartCoroutineOnGame(bc.mover.movableCheck());
-	}
-
-	protected void StartCoroutineOnGame(System.Collections.IEnumerator routine) {
-		bc.mover.StartCoroutine(routine);
+		bc.mover.StartCoroutine(bc.mover.movableCheck());
 		Engine.frame();
 	}
 

@@ -1,7 +1,6 @@
 // One test a play job (2-9, 12-14 of JOBS.md), through the real main scene and typed commands.
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Sick;
@@ -10,19 +9,6 @@ using Sick;
 public abstract class PlayTest : GameTest
 {
 	static readonly string[] DIRS = { "right", "up", "left", "down" };
-
-	// Runs frames until cond holds or max seconds of game time have passed.
-	protected bool waitUntil(Func<bool> cond, float max = 20f) {
-		for (int i = 0; i < max * 60 && !cond(); i++) Engine.frame();
-		return cond();
-	}
-
-	// The active block on that cell, or null.
-	protected Block cell(int col, int row) {
-		var list = GameObject.Find("BlockList");
-		return list == null ? null : list.transform.Cast<Transform>().Select(t => t.GetComponent<Block>())
-			.LastOrDefault(b => b != null && b.gameObject.activeSelf && b.info.col_pos == col && b.info.row_pos == row);
-	}
 
 	// A block there that a swipe can reach: touchable and with its collider (added 0.3 s after it appears).
 	protected bool ready(int col, int row) {
@@ -55,20 +41,6 @@ public abstract class PlayTest : GameTest
 	// (2,2), ready for `swipe 2 2 up`.
 	protected void pair(string top, string mover) {
 		setBoard("R1 R1 R1 R1 R1", "R1 R1 " + top + " R1 R1", "R1 R1 " + mover + " R1 R1", "R1 R1 R1 R1 R1", "B1 R1 R1 R1 R1");
-	}
-
-	protected static string S(string key, params string[] args) {
-		return StringManager.Instance.get(key, args);
-	}
-
-	// The next start in the same save folder, as a new run of the program.
-	protected string restart() {
-		Engine.reset();
-		typeof(AdMobRewardManager).GetField("rewardBasedEventHandlersSet", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		Scenes.register();
-		string printed = start("main");
-		Engine.run(3);
-		return printed;
 	}
 }
 

@@ -14,17 +14,6 @@ using static ScreenHelp;
 // Helpers shared by ScreenTests and ServiceTests.
 public static class ScreenHelp
 {
-	// Runs frames until the condition holds; false if it never did within the time.
-	public static bool waitFor(Func<bool> condition, float seconds = 10f) {
-		for (int n = (int)(seconds * 60); n > 0; n--) {
-			if (condition()) return true;
-			Engine.frame();
-		}
-		return condition();
-	}
-
-	public static string str(string key, params string[] args) { return StringManager.Instance.get(key, args); }
-
 	// The local player's score on the total, best and lowest boards (-1: none), read back from the leaderboards.
 	public static long[] boards() {
 		var values = new List<long>();
@@ -51,7 +40,7 @@ public class ScreenTests : GameTest
 		run("click menu_open");
 		run("click retry");
 		run("press OK");
-		Assert.True(waitFor(() => screen.TryGetValue("dialog title", out var t) && t.StartsWith("Rank")));
+		Assert.True(waitUntil(() => screen.TryGetValue("dialog title", out var t) && t.StartsWith("Rank")));
 	}
 
 	[Fact]
@@ -93,7 +82,7 @@ public class ScreenTests : GameTest
 		run("toggle bgm");
 		Assert.True(bgm.isPlaying && SaveWrapper.getBool(KeyDefine.BGM_ON));
 		run("click retry");
-		Assert.Equal(str("DIALOG_PLAY_STOP_TITLE"), screen["dialog title"]);
+		Assert.Equal(S("DIALOG_PLAY_STOP_TITLE"), screen["dialog title"]);
 		Assert.Equal("closed", screen["menu"]);
 		Assert.Equal(1f, bgm.volume);
 		run("press OK");
@@ -107,18 +96,18 @@ public class ScreenTests : GameTest
 		foreach (var row in new[] { "privacy", "tos", "jalrara", "garnevia" }) run("click " + row);
 		Assert.Equal(new[] { Define.PRIVACY_URL, Define.TOS_URL, Define.JALRARA_URL, Define.GARNEVIA_URL }, opened);
 		run("click mail");
-		Assert.Equal("mailto:" + Define.MAIL_ADDRESS + "?subject=" + Uri.EscapeDataString(str("WORD_CLAIM")) + "&body="
+		Assert.Equal("mailto:" + Define.MAIL_ADDRESS + "?subject=" + Uri.EscapeDataString(S("WORD_CLAIM")) + "&body="
 			+ Uri.EscapeDataString("\n\nversion: 1.0.0\nlang: English\nplatform: Android\napp: " + Define.AN_APP_ID + "\n"), opened.Last());
 		run("click review");
-		Assert.Equal("[" + str("WORD_REVIEW") + "] [" + str("WORD_CLAIM") + "] [Cancel]", screen["dialog buttons"]);
-		run("press " + str("WORD_REVIEW"));
+		Assert.Equal("[" + S("WORD_REVIEW") + "] [" + S("WORD_CLAIM") + "] [Cancel]", screen["dialog buttons"]);
+		run("press " + S("WORD_REVIEW"));
 		Assert.Equal(Define.REVIEW_URL, opened.Last());
 		Assert.True(SaveWrapper.getBool(KeyDefine.REVIEW_DONE));
 		run("click tutorial");
 		run("press OK");
 		Assert.Equal(GameService.STATE.TUTORIAL, GameService.state);
 		run("click interruption");
-		Assert.Equal(str("DIALOG_PLAY_INTERRUPTION_TITLE"), screen["dialog title"]);
+		Assert.Equal(S("DIALOG_PLAY_INTERRUPTION_TITLE"), screen["dialog title"]);
 		run("press OK");
 		Assert.True(Engine.quitRequested);
 	}
@@ -131,13 +120,13 @@ public class ScreenTests : GameTest
 		var rows = GameObject.Find("ItemListCanvas/View/List").transform.Cast<Transform>();
 		Assert.Equal(new[] { "300 stones", "600 stones", "1050 stones", "2250 stones" }, rows.Select(r => r.Find("Name").GetComponent<Text>().text));
 		rows.First().Find("Button").GetComponent<Button>().onClick.Invoke();
-		Assert.True(waitFor(() => tickers.Contains(str("TICKER_PURCHASE_EXEC_FAIL")), 20));
+		Assert.True(waitUntil(() => tickers.Contains(S("TICKER_PURCHASE_EXEC_FAIL")), 20));
 		Assert.Equal(0, common.stone.have_count);
 		UnityPurchasing.payNextPurchase();
 		run("click iap");
 		Assert.Equal(300, common.stone.have_count);
 		Assert.Equal(300, SaveWrapper.getInt(KeyDefine.CURRENT_STONE_COUNT));
-		Assert.Equal(str("TICKER_PURCHASE_STONE_SUCCEED", str("WORD_STONE"), "300"), screen["dialog title"]);
+		Assert.Equal(S("TICKER_PURCHASE_STONE_SUCCEED", S("WORD_STONE"), "300"), screen["dialog title"]);
 	}
 
 	[Fact]
@@ -149,14 +138,14 @@ public class ScreenTests : GameTest
 		Assert.Equal("open", screen["item list"]);
 		run("click item_close");
 		Assert.Equal("closed", screen["menu"]);
-		Assert.Equal(str("WORD_CANT_MOVE"), screen["dialog title"]);
+		Assert.Equal(S("WORD_CANT_MOVE"), screen["dialog title"]);
 		Assert.False(GameService.is_purchase_mode);
 	}
 
 	[Fact]
 	public void tickersQueueShowAtMostTwoSlideInMoveUpAndLeave() {
 		startPlaying();
-		Assert.True(waitFor(() => tickers == ""));
+		Assert.True(waitUntil(() => tickers == ""));
 		foreach (var m in new[] { "one", "two", "three" }) common.ticker.add(m);
 		var seen = new List<string>();
 		var came = new Dictionary<string, float>();
@@ -263,7 +252,7 @@ public class ScreenTests : GameTest
 	public void backKeyAsksToQuitWhilePlayingAndClosesListThenMenu() {
 		startPlaying();
 		run("back");
-		Assert.Equal(str("DIALOG_PLAY_INTERRUPTION_TITLE"), screen["dialog title"]);
+		Assert.Equal(S("DIALOG_PLAY_INTERRUPTION_TITLE"), screen["dialog title"]);
 		run("press Cancel");
 		Assert.Equal(GameService.STATE.PLAYING, GameService.state);
 		run("click purchase_from_main_screen");
@@ -284,8 +273,8 @@ public class ScreenTests : GameTest
 		Assert.Contains("Load Interstitial", logs);
 		int shown = logs.Count(l => l.Contains("interstitial") && l.Contains("shown"));
 		Assert.Equal(0, shown);
-		run("press " + str("WORD_RETRY"));
-		Assert.True(waitFor(() => GameService.state == GameService.STATE.PLAYING, 15));
+		run("press " + S("WORD_RETRY"));
+		Assert.True(waitUntil(() => GameService.state == GameService.STATE.PLAYING, 15));
 		int at = logs.FindIndex(l => l.Contains("interstitial") && l.Contains("shown and closed"));
 		Assert.InRange(at, 0, logs.FindLastIndex(l => l.StartsWith("新規ブロックリスト作成開始")));
 		Assert.DoesNotContain("..", screen["row 0"]);
@@ -295,15 +284,15 @@ public class ScreenTests : GameTest
 	public void rewardedVideoPaysTheThunderAndFiveStones() {
 		startPlaying();
 		setBoard("R1 R1 R1 R1 R1", "R1 R1 R1 R1 R1", "R1 R1 R1 R1 R1", "R1 R1 R1 R1 R1", "R1 R1 R1 R1 R1");
-		Assert.True(waitFor(() => screen.TryGetValue("dialog title", out var t) && t == str("WORD_CANT_MOVE")));
-		run("press " + str("USE_THUNDER_VIDEO_BUTTON"));
-		Assert.True(waitFor(() => screen.Where(l => l.Key.StartsWith("row ")).Sum(l => l.Value.Split(' ').Count(c => c == "Y1")) == 7, 20));
+		Assert.True(waitUntil(() => screen.TryGetValue("dialog title", out var t) && t == S("WORD_CANT_MOVE")));
+		run("press " + S("USE_THUNDER_VIDEO_BUTTON"));
+		Assert.True(waitUntil(() => screen.Where(l => l.Key.StartsWith("row ")).Sum(l => l.Value.Split(' ').Count(c => c == "Y1")) == 7, 20));
 		Assert.Equal(1, logs.Count(l => l.StartsWith("AdMob: reward video shown")));
 		Assert.Equal(0, common.stone.have_count);
 		common.score.current_score = 2500;
 		common.game.gameOver();
-		string reward = str("REWARD_STONE_BUTTON", str("WORD_STONE"), "5");
-		Assert.True(waitFor(() => screen.TryGetValue("dialog buttons", out var b) && b.Contains(reward)));
+		string reward = S("REWARD_STONE_BUTTON", S("WORD_STONE"), "5");
+		Assert.True(waitUntil(() => screen.TryGetValue("dialog buttons", out var b) && b.Contains(reward)));
 		run("press " + reward);
 		Assert.Equal(2, logs.Count(l => l.StartsWith("AdMob: reward video shown")));
 		Assert.Equal(3 + 5, common.stone.have_count);

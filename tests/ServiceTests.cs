@@ -73,12 +73,12 @@ public class ServiceTests : GameTest
 
 	[Fact]
 	public void stringsFillPlaceholdersAndExpandMarkers() {
-		Assert.Equal("+5 Stones", str("TICKER_RARE_DEFEAT02", "Stones", "5"));
-		Assert.Equal("+[p2] Stones", str("TICKER_RARE_DEFEAT02", "Stones"));
-		Assert.Equal("Buy a<br>b", str("WORD_BUY", "a<br>b"));
-		Assert.Equal("Enjoying the game?\nPlease write a review or send us your feedback.", str("MESSAGE_REVIEW_ASK"));
-		Assert.Equal("The higher the level, the more it is worth.", str("TUTORIAL_LEVELUP_AFTER01"));
-		Assert.Equal("", str("NO_SUCH_KEY"));
+		Assert.Equal("+5 Stones", S("TICKER_RARE_DEFEAT02", "Stones", "5"));
+		Assert.Equal("+[p2] Stones", S("TICKER_RARE_DEFEAT02", "Stones"));
+		Assert.Equal("Buy a<br>b", S("WORD_BUY", "a<br>b"));
+		Assert.Equal("Enjoying the game?\nPlease write a review or send us your feedback.", S("MESSAGE_REVIEW_ASK"));
+		Assert.Equal("The higher the level, the more it is worth.", S("TUTORIAL_LEVELUP_AFTER01"));
+		Assert.Equal("", S("NO_SUCH_KEY"));
 	}
 
 	[Theory]
@@ -88,7 +88,7 @@ public class ServiceTests : GameTest
 	public void stringsFollowTheLanguage(string lang, string expected) {
 		SaveWrapper.setString(KeyDefine.SELECTED_LANG, lang);
 		StringManager.refreshLang();
-		Assert.Equal(expected, str("WORD_BUY"));
+		Assert.Equal(expected, S("WORD_BUY"));
 	}
 
 	[Fact]
@@ -285,7 +285,7 @@ public class ServiceTests : GameTest
 	[Fact]
 	public void tickersAreRefusedWhileTwoShowAndEmptyOnesDropped() {
 		startPlaying();
-		Assert.True(waitFor(() => GameObject.FindGameObjectsWithTag("Ticker").Length == 0));
+		Assert.True(waitUntil(() => GameObject.FindGameObjectsWithTag("Ticker").Length == 0));
 		var ticker = common.ticker;
 		ticker.attachShowingCount(5);
 		Assert.Equal(2, ticker.showing_count);
