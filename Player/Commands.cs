@@ -130,9 +130,20 @@ public static class Commands
 		return true;
 	}
 
-	// press LABEL: clicks the open dialog's button that reads LABEL.
+	// press LABEL: clicks the open dialog's button that reads LABEL; with no dialog, the button of
+	// the open item list's row named LABEL.
 	static bool _press(string label, TextWriter output) {
 		var buttons = _dialogButtons();
+		var rows = _itemRows();
+		if (buttons.Count == 0 && rows.Count > 0) {
+			var row = rows.FirstOrDefault(r => string.Equals(_rowText(r, "Name"), label, StringComparison.OrdinalIgnoreCase));
+			if (row == null) {
+				output.WriteLine("no row " + label + "; rows: " + string.Join(" ", rows.Select(r => "[" + _rowText(r, "Name") + "]")));
+				return false;
+			}
+			row.Find("Button").GetComponent<Button>().onClick.Invoke();
+			return true;
+		}
 		var button = buttons.FirstOrDefault(b => _label(b) == label)
 			?? buttons.FirstOrDefault(b => string.Equals(_label(b), label, StringComparison.OrdinalIgnoreCase));
 		if (button == null) {
@@ -195,6 +206,7 @@ public static class Commands
 			s["menu"] = menu.GetComponent<RectTransform>().anchoredPosition.y > -750 ? "open" : "closed";
 			var items = GameObject.Find("Canvases/ItemListCanvas/View");
 			s["item list"] = items.GetComponent<RectTransform>().anchoredPosition.x < 1000 ? "open" : "closed";
+			foreach (var row in _itemRows()) s["item " + _rowText(row, "Name")] = _flat(_rowText(row, "Description"));
 			s["switches"] = string.Join(", ", new[] { "bgm", "sound", "vibration" }
 				.Select(n => n + " " + (_toggleOf(n) == null ? "hidden" : _toggleOf(n).isOn ? "on" : "off")));
 		}
@@ -212,6 +224,17 @@ public static class Commands
 		var list = GameObject.Find("BlockList");
 		if (list == null) return new Block[0];
 		return list.transform.Cast<Transform>().Select(t => t.GetComponent<Block>()).Where(b => b != null && b.gameObject.activeSelf).ToList();
+	}
+
+	// The rows of the item list while it is open.
+	static List<Transform> _itemRows() {
+		var items = GameObject.Find("Canvases/ItemListCanvas/View");
+		if (items == null || items.GetComponent<RectTransform>().anchoredPosition.x >= 1000) return new List<Transform>();
+		return items.transform.Find("List").Cast<Transform>().ToList();
+	}
+
+	static string _rowText(Transform row, string part) {
+		return row.Find(part).GetComponent<Text>().text;
 	}
 
 	static Toggle _toggleOf(string name) {

@@ -113,20 +113,25 @@ public class ScreenTests : GameTest
 	}
 
 	[Fact]
-	public void stoneShopListsThePacksAndAddsStonesOnlyForAPaidPurchase() {
+	public void stoneShopRowsBuyTheirOwnPackAndAddStonesOnlyWhenPaid() {
 		startPlaying();
 		run("click purchase_from_main_screen");
 		Assert.Equal("open", screen["item list"]);
-		var rows = GameObject.Find("ItemListCanvas/View/List").transform.Cast<Transform>();
-		Assert.Equal(new[] { "300 stones", "600 stones", "1050 stones", "2250 stones" }, rows.Select(r => r.Find("Name").GetComponent<Text>().text));
-		rows.First().Find("Button").GetComponent<Button>().onClick.Invoke();
+		Assert.Equal(new[] { "300 stones", "600 stones", "1050 stones", "2250 stones" },
+			screen.Keys.Where(k => k.StartsWith("item ") && k != "item list").Select(k => k.Substring(5)));
+		Assert.Equal(S("ITEM_STONE_DESCRIPTION"), screen["item 2250 stones"]);
+		run("press 2250 stones");
+		Assert.Contains("IAP: purchase app.flow.levels.stone04 unpaid", logs);
 		Assert.True(waitUntil(() => tickers.Contains(S("TICKER_PURCHASE_EXEC_FAIL")), 20));
 		Assert.Equal(0, common.stone.have_count);
 		UnityPurchasing.payNextPurchase();
+		run("press 600 stones");
+		Assert.Equal(600, common.stone.have_count);
+		Assert.Equal(1, SaveWrapper.getInt(KeyDefine.PURCHASE_COUNT_ID_ + "Stone02"));
+		Assert.Equal(S("TICKER_PURCHASE_STONE_SUCCEED", S("WORD_STONE"), "600"), screen["dialog title"]);
+		UnityPurchasing.payNextPurchase();
 		run("click iap");
-		Assert.Equal(300, common.stone.have_count);
-		Assert.Equal(300, SaveWrapper.getInt(KeyDefine.CURRENT_STONE_COUNT));
-		Assert.Equal(S("TICKER_PURCHASE_STONE_SUCCEED", S("WORD_STONE"), "300"), screen["dialog title"]);
+		Assert.Equal(900, SaveWrapper.getInt(KeyDefine.CURRENT_STONE_COUNT));
 	}
 
 	[Fact]
@@ -314,6 +319,8 @@ public class ScreenTests : GameTest
 		var label = GameObject.Find("MenuListCanvas/View/ScrollView/List/privacy/Label").GetComponent<Text>();
 		Assert.Equal("プライバシーポリシー", label.text);
 		Assert.Equal("ja", label.font.name);
+		run("click purchase_from_main_screen");
+		Assert.Equal("ja", GameObject.Find("ItemListCanvas/View/List/BasicRow(Clone)/Name").GetComponent<Text>().font.name);
 		Assert.Equal("キャンセル", DialogManager.CANCEL);
 	}
 

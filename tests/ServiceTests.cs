@@ -178,9 +178,10 @@ public class ServiceTests : GameTest
 	public void safeSecondsLandInWakingHours(int seconds) {
 		var now = DateTime.Now;
 		int safe = TimeClass.getSafeSec(seconds);
-		var due = now.AddSeconds(safe);
-		Assert.InRange(due.Hour, 7, 22);
-		Assert.InRange((TimeClass.getSafeDateTime(now.AddSeconds(seconds)) - due).TotalSeconds, -2, 2);
+		// getSafeSec reads the clock itself and rounds to whole seconds: compare within 2 s.
+		var safeDay = TimeClass.getSafeDateTime(now.AddSeconds(seconds));
+		Assert.InRange(safeDay.Hour, 7, 22);
+		Assert.InRange((safeDay - now.AddSeconds(safe)).TotalSeconds, -2, 2);
 	}
 
 	[Theory]
