@@ -147,12 +147,12 @@ public static class Scenes
 		var list = ui(ui(view, "ScrollView"), "List");
 		row(list, "review", "WORD_REVIEW");
 		row(list, "mail", "WORD_CLAIM");
-		row(list, "tutorial", null);
+		row(list, "tutorial", "MENU_TUTORIAL");
 		row(list, "privacy", "WORD_PRIVACY");
 		row(list, "tos", "WORD_TOS");
-		row(list, "restore", null);
-		row(list, "jalrara", null);
-		row(list, "garnevia", null);
+		row(list, "restore", "MENU_RESTORE");
+		row(list, "jalrara", "MENU_OTHER_APP01");
+		row(list, "garnevia", "MENU_OTHER_APP02");
 		row(list, "interruption", "DIALOG_PLAY_INTERRUPTION_TITLE");
 		// The debug rows; MainMenuManager removes them outside debug mode.
 		foreach (var name in new[] { "adtype", "adshow", "thunder" }) {

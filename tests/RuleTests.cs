@@ -186,7 +186,7 @@ public class RuleTests : PlayTest
 		common.score.attachCurrentScore(200);
 		Assert.True(SaveWrapper.getBool(KeyDefine.IS_HIGH_SCORE_GAME));
 		Assert.Equal(300, SaveWrapper.getInt(KeyDefine.HIGH_SCORE));
-		Assert.Contains(S("TICKER_UPDATE_HIGHSCORE", "250"), tickersSeen());
+		Assert.Contains("New high score! You beat 250.", tickersSeen());
 	}
 
 	//---------- records ----------

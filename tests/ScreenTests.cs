@@ -93,6 +93,8 @@ public class ScreenTests : GameTest
 	[Fact]
 	public void menuRowsOpenLinksMailReviewTutorialAndQuit() {
 		startPlaying();
+		Assert.Equal(new[] { "Tutorial", "Restore purchases", "Other app 1", "Other app 2" }, new[] { "tutorial", "restore", "jalrara", "garnevia" }
+			.Select(r => GameObject.Find("MenuListCanvas/View/ScrollView/List/" + r + "/Label").GetComponent<Text>().text));
 		foreach (var row in new[] { "privacy", "tos", "jalrara", "garnevia" }) run("click " + row);
 		Assert.Equal(new[] { Define.PRIVACY_URL, Define.TOS_URL, Define.JALRARA_URL, Define.GARNEVIA_URL }, opened);
 		run("click mail");
