@@ -221,7 +221,8 @@ public class ScreenTests : GameTest
 				var r = reminders[day - 1];
 				Assert.Equal("Best score 1234. Can you beat it?", r.body);
 				Assert.InRange(r.delay.TotalHours, 24 * day - 0.01, 24 * day + 16);
-				Assert.InRange((DateTime.Now + r.delay).Hour, 7, 22);
+				// The delay is rounded to whole seconds, so 07:00 can come out a moment early.
+				Assert.InRange((DateTime.Now + r.delay).TimeOfDay.TotalHours, 7 - 1 / 60.0, 23);
 			}
 		}
 	}
