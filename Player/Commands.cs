@@ -204,8 +204,7 @@ public static class Commands
 		var menu = GameObject.Find("Canvases/MenuListCanvas/View");
 		if (menu != null) {
 			s["menu"] = menu.GetComponent<RectTransform>().anchoredPosition.y > -750 ? "open" : "closed";
-			var items = GameObject.Find("Canvases/ItemListCanvas/View");
-			s["item list"] = items.GetComponent<RectTransform>().anchoredPosition.x < 1000 ? "open" : "closed";
+			s["item list"] = _openItemList() != null ? "open" : "closed";
 			foreach (var row in _itemRows()) s["item " + _rowText(row, "Name")] = _flat(_rowText(row, "Description"));
 			s["switches"] = string.Join(", ", new[] { "bgm", "sound", "vibration" }
 				.Select(n => n + " " + (_toggleOf(n) == null ? "hidden" : _toggleOf(n).isOn ? "on" : "off")));
@@ -226,11 +225,16 @@ public static class Commands
 		return list.transform.Cast<Transform>().Select(t => t.GetComponent<Block>()).Where(b => b != null && b.gameObject.activeSelf).ToList();
 	}
 
+	// The item list's view while it is on screen, else null.
+	static Transform _openItemList() {
+		var items = GameObject.Find("Canvases/ItemListCanvas/View");
+		return items != null && items.GetComponent<RectTransform>().anchoredPosition.x < 1000 ? items.transform : null;
+	}
+
 	// The rows of the item list while it is open.
 	static List<Transform> _itemRows() {
-		var items = GameObject.Find("Canvases/ItemListCanvas/View");
-		if (items == null || items.GetComponent<RectTransform>().anchoredPosition.x >= 1000) return new List<Transform>();
-		return items.transform.Find("List").Cast<Transform>().ToList();
+		var items = _openItemList();
+		return items == null ? new List<Transform>() : items.Find("List").Cast<Transform>().ToList();
 	}
 
 	static string _rowText(Transform row, string part) {
