@@ -9,10 +9,10 @@ public class AdMobRewardManager : MonoBehaviour {
   private AdRequest adRequest;
 
   /// <summary>
-  /// Static, so handlers are attached once per process to the shared ad instance and stay bound to
-  /// whichever manager called init first.
+  /// Handlers are attached once per manager to the shared ad instance and detached when it is
+  /// destroyed, so a manager made later (e.g. on a scene reload) hears the events itself.
   /// </summary>
-  private static bool rewardBasedEventHandlersSet = false;
+  private bool rewardBasedEventHandlersSet = false;
 
   private Action<bool> callback;
   private bool is_rewarded;
@@ -86,5 +86,16 @@ public class AdMobRewardManager : MonoBehaviour {
 }
 
   public void HandleRewardBasedVideoLeftApplication(object sender, EventArgs args) {
+  }
+
+  void OnDestroy() {
+    if (!rewardBasedEventHandlersSet) return;
+    rewardBasedVideo.OnAdLoaded -= HandleRewardBasedVideoLoaded;
+    rewardBasedVideo.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
+    rewardBasedVideo.OnAdOpening -= HandleRewardBasedVideoOpened;
+    rewardBasedVideo.OnAdStarted -= HandleRewardBasedVideoStarted;
+    rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+    rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClosed;
+    rewardBasedVideo.OnAdLeavingApplication -= HandleRewardBasedVideoLeftApplication;
   }
 }

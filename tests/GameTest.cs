@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -25,8 +24,6 @@ public abstract class GameTest : IDisposable
 
 	void _newRun() {
 		Engine.reset();
-		// The game hooks the reward-video events once a process; each run's scene needs its own.
-		typeof(AdMobRewardManager).GetField("rewardBasedEventHandlersSet", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Scenes.register();
 	}
 

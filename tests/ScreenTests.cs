@@ -274,9 +274,14 @@ public class ScreenTests : GameTest
 		Assert.True(Engine.quitRequested);
 	}
 
-	[Fact]
-	public void interstitialLoadsAtGameOverAndShowsBeforeTheNextGame() {
+	// Offline at start, the interstitial is set up once the network is back.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void interstitialLoadsAtGameOverAndShowsBeforeTheNextGame(bool offlineAtStart) {
+		if (offlineAtStart) Application.internetReachability = NetworkReachability.NotReachable;
 		startPlaying();
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		gameOverByRetry();
 		Assert.Contains("Load Interstitial", logs);
 		int shown = logs.Count(l => l.Contains("interstitial") && l.Contains("shown"));
@@ -305,6 +310,14 @@ public class ScreenTests : GameTest
 		Assert.Equal(2, logs.Count(l => l.StartsWith("AdMob: reward video shown")));
 		Assert.Equal(3 + 5, common.stone.have_count);
 		Assert.DoesNotContain(reward, screen["dialog buttons"]);
+		// A manager made after this one is gone (a scene reload) hears the ad itself.
+		UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<AdMobRewardManager>());
+		Engine.frame();
+		var again = new GameObject("again").AddComponent<AdMobRewardManager>();
+		again.init();
+		bool? rewarded = null;
+		again.Show(r => rewarded = r);
+		Assert.True(rewarded);
 	}
 
 	[Fact]

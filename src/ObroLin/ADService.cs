@@ -44,7 +44,8 @@ public class ADService : SingletonMonoBehaviour<ADService>
     }
 
     void _initInterstitial(TYPE type) {
-        // When offline, no prefab is created and the interstitial type keeps its default.
+        // When offline, no prefab is created and the interstitial type keeps its default until
+        // _canShowAds finds the network back.
         if (!GameUtil.isNetworkOnline()) {
             return;
         }
@@ -106,6 +107,8 @@ public class ADService : SingletonMonoBehaviour<ADService>
     bool _canShowAds() {
         if (!GameUtil.isNetworkOnline())
             return false;
+        // Set up offline at start, the interstitial is set up once the network is back.
+        if (interstitialObject == null) _initInterstitial(TYPE.ADMOB);
 
         return true;
     }

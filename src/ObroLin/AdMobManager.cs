@@ -29,6 +29,8 @@ namespace ObroLin {
         public void loadInterstitial() {
             string unitId = INTERSTITIAL_ID;
 
+            // An ad still loaded and not shown is released before it is replaced.
+            if (interstitial != null) interstitial.Destroy();
             interstitial = new InterstitialAd(unitId);
 
 

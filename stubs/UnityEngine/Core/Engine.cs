@@ -96,6 +96,7 @@ namespace UnityEngine
 			Time.deltaTime = 1f / 60;
 			Input._reset();
 			quitRequested = _quitting = false;
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Resources._cache.Clear();
 			PlayerPrefs._reload();
 			Social.reset();
