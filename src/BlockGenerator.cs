@@ -234,8 +234,10 @@ public class BlockGenerator : MonoBehaviour {
 
 	IEnumerator _postBlock(int generate_count) {
 		// Always takes from index 0: i-- undoes the increment and generate_count-- keeps the count
-		// in step, so exactly generate_count blocks are removed from the front.
+		// in step, so exactly generate_count blocks are removed from the front. A list that runs
+		// out on the way is made anew.
 		for (int i = 0; i < generate_count; i++) {
+			if (waitBlockInfoList.Count == 0) yield return StartCoroutine(_prepareWaitBlockList());
 			Block.BlockInfo info = waitBlockInfoList[i];
 			waitBlockInfoList.RemoveAt(i);
 			i--;

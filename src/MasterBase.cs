@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 
@@ -25,10 +26,11 @@ public class MasterBase
         // An empty cell becomes 0 for numeric properties. Strings keep the empty value.
         if (value == string.Empty && pi.PropertyType != typeof(string)) { value = "0"; }
 
-        // Parsing uses the current culture. Properties of types not listed are left unset.
+        // Numbers are read with dots, whatever the device's culture. Properties of types not listed
+        // are left unset.
         if (pi.PropertyType == typeof(int))
         {
-            pi.SetValue(this, int.Parse(value), null);
+            pi.SetValue(this, int.Parse(value, CultureInfo.InvariantCulture), null);
         }
         else if (pi.PropertyType == typeof(string))
         {
@@ -36,15 +38,15 @@ public class MasterBase
         }
         else if (pi.PropertyType == typeof(double))
         {
-            pi.SetValue(this, double.Parse(value), null);
+            pi.SetValue(this, double.Parse(value, CultureInfo.InvariantCulture), null);
         }
         else if (pi.PropertyType == typeof(float))
         {
-            pi.SetValue(this, float.Parse(value), null);
+            pi.SetValue(this, float.Parse(value, CultureInfo.InvariantCulture), null);
         }
         else if (pi.PropertyType == typeof(decimal))
         {
-            pi.SetValue(this, decimal.Parse(value), null);
+            pi.SetValue(this, decimal.Parse(value, CultureInfo.InvariantCulture), null);
         }
     }
 }

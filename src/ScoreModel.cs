@@ -113,23 +113,23 @@ public class ScoreModel : Tack.SingletonMonoBehaviour<ScoreModel>
         current_score = Mathf.Max(current_score, MIN_VAL);
         _scoreNotification();
     }
-    public void setTotalCurrentScore(int total_current_score)
+    public void setTotalCurrentScore(int val)
     {
-        total_current_score = Mathf.Min(total_current_score, MAX_VAL);
+        total_current_score = Mathf.Min(val, MAX_VAL);
         total_current_score = Mathf.Max(total_current_score, MIN_VAL);
         SaveWrapper.setInt(KeyDefine.TOTAL_CURRENT_SCORE, total_current_score);
         _scoreNotification();
     }
-    public void setTotalAllScore(int total_all_score)
+    public void setTotalAllScore(int val)
     {
-        total_all_score = Mathf.Min(total_all_score, MAX_VAL);
+        total_all_score = Mathf.Min(val, MAX_VAL);
         total_all_score = Mathf.Max(total_all_score, MIN_VAL);
         SaveWrapper.setInt(KeyDefine.TOTAL_ALL_SCORE, total_all_score);
         _scoreNotification();
     }
-    public void setBestScore(int high_score)
+    public void setBestScore(int val)
     {
-        high_score = Mathf.Min(high_score, MAX_VAL);
+        high_score = Mathf.Min(val, MAX_VAL);
         high_score = Mathf.Max(high_score, MIN_VAL);
         SaveWrapper.setInt(KeyDefine.HIGH_SCORE, high_score);
         _scoreNotification();

@@ -120,6 +120,13 @@ public class PlayTests : PlayTest
 		Assert.Null(GameObject.Find("BlockList").transform.Cast<Transform>().FirstOrDefault(t => t.GetComponent<Block>().info.id == mover));
 		Assert.Equal(25, GameObject.Find("BlockList").transform.childCount);
 		Assert.Equal("2", screen["turn"]);
+		// A wait list shorter than the board's shortage is made anew on the way.
+		bc.generator.waitBlockInfoList.RemoveRange(1, bc.generator.waitBlockInfoList.Count - 1);
+		bc.manager.current_block_count -= 2;
+		bc.generator.StartCoroutine(bc.generator.generateBlock());
+		Engine.run(1);
+		Assert.Equal(25, bc.manager.current_block_count);
+		Assert.Equal(24, bc.generator.waitBlockInfoList.Count);
 		assertNoErrors();
 	}
 
@@ -135,6 +142,17 @@ public class PlayTests : PlayTest
 		Engine.run(1);
 		Assert.Equal(new[] { "33", "33", "33" }, new[] { screen["score"], screen["total"], screen["best"] });
 		Assert.Equal(33, common.score.calcGainScore(3));
+		// A level 1 open plays coin01 twice: the open, then the score's coin.
+		SaveWrapper.setBool(KeyDefine.SOUND_ON, true);
+		pair("Y1", "B1");
+		swipeNow(2, 2, "up");
+		Engine.run(1);
+		Assert.Equal(2, logs.Count(l => l.EndsWith("coin01.ogg")));
+		// The setters keep the scores they save.
+		common.score.setTotalCurrentScore(100);
+		common.score.setTotalAllScore(200);
+		common.score.setBestScore(300);
+		Assert.Equal(new[] { 100, 200, 300 }, new[] { common.score.total_current_score, common.score.total_all_score, common.score.high_score });
 		common.game.gameOver();
 		Engine.run(1);
 		Assert.Equal(S("WORD_RANK") + ": E", screen["dialog title"]);

@@ -2,6 +2,7 @@
 // error paths, related cases grouped.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Sick;
@@ -149,7 +150,10 @@ public class ServiceTests : GameTest
 			"id,name,rate,unused\r\n1,alpha,1.5,x\r\n\r\n2,short,\r\n,beta,,y\r\nnocomma\r\n4,a,b,c,d\r\n");
 		try {
 			var table = new MasterTableBase<Row>();
+			// A device whose culture writes decimals with a comma still reads the dots.
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 			table.Load("Test/" + name);
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			Assert.Equal(new[] { "1 alpha 1.5", "0 beta 0" }, table.All.Select(r => r.id + " " + r.name + " " + r.rate));
 			Assert.Equal(new[] { "warning: can't load: 2,short,", "warning: can't load: 4,a,b,c,d" }, logs.Where(l => l.StartsWith("warning")));
 		} finally {

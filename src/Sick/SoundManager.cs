@@ -121,7 +121,7 @@ public class SoundManager : MonoBehaviour {
 
 	public void thunderMove(bool is_down = true){
 
-		this.name = is_down ? "status01" : "status01";
+		this.name = is_down ? "status01" : "status02";
 
 		this._play ();
 	}
@@ -226,7 +226,7 @@ public class SoundManager : MonoBehaviour {
 		switch (level) {
 		case 0:
 		case 1:	
-			break;
+			this.name = "coin01"; break;
 		case 2:	
 			this.name = "coin02"; break;
 		case 3:	
