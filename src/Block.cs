@@ -91,9 +91,9 @@ public class Block : MonoBehaviour
 
 	private void _endMovableAppeal()
 	{
-		// Pauses the endless yoyo on this renderer so that the 0.3 s fade back to white is the
+		// Kills the endless yoyo on this renderer so that the 0.3 s fade back to white is the
 		// only tween changing the colour.
-		spriteRenderer.DOPause();
+		spriteRenderer.DOKill();
 		spriteRenderer.DOColor(ColorUtils.ToRGB(0xFFFFFF), 0.3f);
 	}
 		
@@ -283,7 +283,8 @@ public class Block : MonoBehaviour
 			current_level					= bc.mover.ToBlock.transform.GetComponent<Block>().info.level;
 		}
 
-		common.record.incrementCollectionCount( bc.mover.ToBlock.transform );	//収集数をインクリメント
+		// The opened block is counted: ToBlock, or the from block when reversed.
+		common.record.incrementCollectionCount( is_r ? fromBlock.transform : bc.mover.ToBlock.transform );	//収集数をインクリメント
 	
 		common.sound.open(target_level);
 		// This block turns BLUE at the opener's level and keeps its own id.

@@ -75,9 +75,9 @@ public class DialogUI : MonoBehaviour {
 
             
             button.GetComponent<Button>().onClick.AddListener(() => {
-                // Disabling the button on the first click stops a second callback while the hide
+                // Disabling every button on the first click stops a second callback while the hide
                 // animation runs.
-                button.GetComponent<Button>().enabled = false;
+                foreach (Button b in _container.GetComponentsInChildren<Button>()) b.enabled = false;
 
                 if (param.callback != null)
                     param.callback(name);

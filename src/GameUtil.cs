@@ -197,10 +197,10 @@ public class GameUtil: Tack.SingletonMonoBehaviour<GameUtil> {
 #if UNITY_IOS
 		var ver_strs = UnityEngine.iOS.Device.systemVersion.Split(new char[]{'.'}, System.StringSplitOptions.RemoveEmptyEntries);
 
-		if(ver_strs.Length == 3) return -1f;
+		if(ver_strs.Length == 1) return float.Parse(ver_strs[0], System.Globalization.CultureInfo.InvariantCulture);
 
 		var ver_str = ver_strs[0] + "." + ver_strs[1];
-		return float.Parse(ver_str);
+		return float.Parse(ver_str, System.Globalization.CultureInfo.InvariantCulture);
 #endif
 		return -1f;
 	}

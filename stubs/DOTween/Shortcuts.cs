@@ -117,10 +117,10 @@ namespace DG.Tweening
 			}).SetEase(Ease.Linear);
 		}
 
-		// Pauses the running tweens of this target; returns how many.
-		public static int DOPause(this Component target)
+		// Kills the tweens of this target; returns how many.
+		public static int DOKill(this Component target)
 		{
-			return TweenRunner.pause(target);
+			return TweenRunner.kill(target);
 		}
 
 		static Tweener _vector(Component target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 b, bool snapping)

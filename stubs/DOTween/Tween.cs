@@ -26,7 +26,7 @@ namespace DG.Tweening
 		internal LoopType loopType;
 		internal Ease ease = Ease.OutQuad;
 		internal TweenCallback onComplete;
-		internal bool paused, sequenced, started;
+		internal bool sequenced, started;
 		float _last = -1f;
 
 		internal Tween() { TweenRunner.add(this); }
@@ -210,13 +210,9 @@ namespace DG.Tweening
 
 		internal static void add(Tween t) { _tweens.Add(t); }
 
-		internal static int pause(UnityEngine.Object target)
+		internal static int kill(UnityEngine.Object target)
 		{
-			int n = 0;
-			foreach (Tween t in _tweens) {
-				if (!t.sequenced && !t.paused && (object)t.target == (object)target) { t.paused = true; n++; }
-			}
-			return n;
+			return _tweens.RemoveAll(t => !t.sequenced && (object)t.target == (object)target);
 		}
 
 		static void _step(float dt)
@@ -224,7 +220,6 @@ namespace DG.Tweening
 			// Tweens made during this step (e.g. in OnComplete) start on the next one.
 			foreach (Tween t in _tweens.ToArray()) {
 				if (t.sequenced || t.dead) { _tweens.Remove(t); continue; }
-				if (t.paused) continue;
 				t.elapsed += dt;
 				// As the library's safe mode: an error in a tween or its callback is logged, the tween dropped.
 				try {
