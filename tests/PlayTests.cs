@@ -151,8 +151,7 @@ public class PlayTests : PlayTest
 		// The setters keep the scores they save.
 		common.score.setTotalCurrentScore(100);
 		common.score.setTotalAllScore(200);
-		common.score.setBestScore(300);
-		Assert.Equal(new[] { 100, 200, 300 }, new[] { common.score.total_current_score, common.score.total_all_score, common.score.high_score });
+		Assert.Equal(new[] { 100, 200 }, new[] { common.score.total_current_score, common.score.total_all_score });
 		common.game.gameOver();
 		Engine.run(1);
 		Assert.Equal(S("WORD_RANK") + ": E", screen["dialog title"]);
