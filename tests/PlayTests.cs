@@ -1,4 +1,4 @@
-// One test a play job (2-9, 12-14 of JOBS.md), through the real main scene and typed commands.
+// One test a play flow, through the real main scene and typed commands.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -46,7 +46,7 @@ public abstract class PlayTest : GameTest
 
 public class PlayTests : PlayTest
 {
-	// Job 2: first boot saves its defaults; the tutorial is played with the five swipes its hands ask for.
+	// First boot saves its defaults; the tutorial is played with the five swipes its hands ask for.
 	[Fact]
 	public void tutorialPlayedToItsEndStartsAGame() {
 		start("main");
@@ -82,7 +82,7 @@ public class PlayTests : PlayTest
 		assertNoErrors();
 	}
 
-	// Job 3: a new game deals the whole wait list and resets score and records.
+	// A new game deals the whole wait list and resets score and records.
 	[Fact]
 	public void newGameDeals25BlocksAndResetsScoreAndRecords() {
 		SaveWrapper.setInt(KeyDefine.LAST_CURRENT_SCORE, 500);
@@ -101,7 +101,7 @@ public class PlayTests : PlayTest
 		assertNoErrors();
 	}
 
-	// Job 4: a typed swipe merges; the blocks behind follow, a new block enters from the far side.
+	// A typed swipe merges; the blocks behind follow, a new block enters from the far side.
 	[Fact]
 	public void swipeMergesAndTheLineFollows() {
 		startPlaying();
@@ -130,7 +130,7 @@ public class PlayTests : PlayTest
 		assertNoErrors();
 	}
 
-	// Job 5: an OPEN adds calcGainScore(level); the texts count up; the rank title shows at game over.
+	// An OPEN adds calcGainScore(level); the texts count up; the rank title shows at game over.
 	[Fact]
 	public void openScoresAndGameOverShowsTheRank() {
 		startPlaying();
@@ -158,7 +158,7 @@ public class PlayTests : PlayTest
 		assertNoErrors();
 	}
 
-	// Job 6: records after merges, the boss alert for a red Lv5, a new music track on a new blue max.
+	// Records after merges, the boss alert for a red Lv5, a new music track on a new blue max.
 	[Fact]
 	public void recordsTickersBossAlertAndNextTrack() {
 		SaveWrapper.setBool(KeyDefine.BGM_ON, true);
@@ -179,7 +179,7 @@ public class PlayTests : PlayTest
 		assertNoErrors();
 	}
 
-	// Job 7: no move left -> the thunder dialog; stones pay for it and red blocks become yellow Lv1.
+	// No move left -> the thunder dialog; stones pay for it and red blocks become yellow Lv1.
 	[Fact]
 	public void thunderTurnsRedsYellowForStones() {
 		startPlaying();
@@ -197,7 +197,7 @@ public class PlayTests : PlayTest
 		assertNoErrors();
 	}
 
-	// Job 8: the game-over dialog: rank, stone bonus, reward video once, Retry -> a new game; scores saved.
+	// The game-over dialog: rank, stone bonus, reward video once, Retry -> a new game; scores saved.
 	[Fact]
 	public void gameOverDialogRewardAndRetry() {
 		startPlaying();
@@ -224,7 +224,7 @@ public class PlayTests : PlayTest
 		assertNoErrors();
 	}
 
-	// Job 9: quit saves the game; the next start in the same save folder resumes it cell for cell.
+	// Quit saves the game; the next start in the same save folder resumes it cell for cell.
 	[Fact]
 	public void quitAndRestartResumesTheBoard() {
 		startPlaying();
@@ -241,7 +241,7 @@ public class PlayTests : PlayTest
 		assertNoErrors();
 	}
 
-	// Job 12: after the tutorial the advice mode shows its start dialog and goals; a merge completes one.
+	// After the tutorial the advice mode shows its start dialog and goals; a merge completes one.
 	[Fact]
 	public void adviceModeShowsGoalsAndAMergeCompletesOne() {
 		SaveWrapper.setBool(KeyDefine.TUTORIAL_IS_COMPLETE_ALL_ACHIVEMENTS, false);
@@ -259,7 +259,7 @@ public class PlayTests : PlayTest
 		assertNoErrors();
 	}
 
-	// Job 13: default missions unlocked at the start; a blue Lv3 completes the first one.
+	// Default missions unlocked at the start; a blue Lv3 completes the first one.
 	[Fact]
 	public void missionsUnlockByDefaultAndCompleteOnAMerge() {
 		startPlaying();
@@ -273,7 +273,7 @@ public class PlayTests : PlayTest
 		assertNoErrors();
 	}
 
-	// Job 14: opening a yellow Lv6 unlocks rare level 3 with a dialog.
+	// Opening a yellow Lv6 unlocks rare level 3 with a dialog.
 	[Fact]
 	public void yellowLevel6UnlocksRarePanels() {
 		startPlaying();

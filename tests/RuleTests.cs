@@ -1,4 +1,4 @@
-// The rules the play jobs rest on: merge results, follow moves, score and rank, thunder, game over,
+// The rules play rests on: merge results, follow moves, score and rank, thunder, game over,
 // save and resume, advice goals, missions and rare panels.
 using System;
 using System.Collections.Generic;
@@ -16,8 +16,8 @@ public class RuleTests : PlayTest
 		return string.Join(" ", seen);
 	}
 
-	string buttons(params string[] keys) {
-		return string.Join(" ", keys.Select(k => "[" + k + "]"));
+	string buttons(params string[] labels) {
+		return string.Join(" ", labels.Select(l => "[" + l + "]"));
 	}
 
 	//---------- merges ----------

@@ -1,4 +1,4 @@
-// One test a job for the screens and services around the play (JOBS.md 1, 10, 11, 15-26), through the
+// One test a flow for the screens and services around the play, through the
 // real scenes and the typed commands.
 using System;
 using System.Collections.Generic;

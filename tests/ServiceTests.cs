@@ -1,4 +1,4 @@
-// The rules the screen and service jobs rest on (JOBS.md 1, 10, 11, 15-26): their branches, edges and
+// The rules the screens and services rest on: their branches, edges and
 // error paths, related cases grouped.
 using System;
 using System.Collections.Generic;
