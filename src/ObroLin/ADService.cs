@@ -27,11 +27,8 @@ public class ADService : SingletonMonoBehaviour<ADService>
     /// </summary>
     public void init() {
 
-         TYPE type1 = TYPE.ADMOB;
-         TYPE type2 = TYPE.UNITY_ADS;
-
-        _initInterstitial(type1);
-        _initMovie(type1);
+        _initInterstitial(TYPE.ADMOB);
+        _initMovie(TYPE.ADMOB);
     }
 
     /// <summary>
@@ -91,8 +88,8 @@ public class ADService : SingletonMonoBehaviour<ADService>
         if (!_canShowAds()) return;
         // The int Range excludes the max, giving 1..100. For example, per=100 always shows, per=30
         // shows about 30% of the time, and per<=0 never shows.
-        var ra = UnityEngine.Random.Range(1, 100 + 1);
-        if (ra > per) return;
+        var roll = UnityEngine.Random.Range(1, 100 + 1);
+        if (roll > per) return;
         Debug.Log("Show Interstitial");
 
         switch (_interstitialType) {
@@ -129,9 +126,7 @@ public class ADService : SingletonMonoBehaviour<ADService>
     /// Always returns ADMOB, whatever _movieType holds.
     /// </summary>
     public TYPE getMovieType() {
-        var type = _movieType;
-        type = TYPE.ADMOB;
-        return type;
+        return TYPE.ADMOB;
     }
     public bool canPlayMovie() {
         if (!GameUtil.isNetworkOnline()) {

@@ -50,11 +50,11 @@ namespace Sick
 
         void _setData(JSONNode json)
         {
-            Response temp = new Response();
-            temp.id = json["id"].Value;
-            temp.app_id = json["app_id"].Value;
-            temp.user_os = json["user_os"].Value;
-            temp.user_lang = json["user_lang"].Value;
+            Response response = new Response();
+            response.id = json["id"].Value;
+            response.app_id = json["app_id"].Value;
+            response.user_os = json["user_os"].Value;
+            response.user_lang = json["user_lang"].Value;
 
             // Checked before validation: an empty chosen_title id means there is nothing to show,
             // so it is logged as info rather than as an error.
@@ -73,13 +73,13 @@ namespace Sick
             JSONNode chosen_title = json["chosen_title"];
             // Always the fixed word "Information"; the server's title is only checked for
             // presence.
-            temp.title = "Information";
-            temp.message = chosen_title["message"].Value;
-            temp.url = chosen_title["url"].Value;
-            temp.img = chosen_title["img"].Value;
+            response.title = "Information";
+            response.message = chosen_title["message"].Value;
+            response.url = chosen_title["url"].Value;
+            response.img = chosen_title["img"].Value;
 
             Hashtable h = new Hashtable();
-            h.Add("response", temp);
+            h.Add("response", response);
             NotificationCenter.DefaultCenter.PostNotification(this, "onServerNotifyModel", h);
         }
 
@@ -87,21 +87,21 @@ namespace Sick
         /// Takes the whole reply, not the title node; all four chosen_title fields must be
         /// non-empty, or nothing is posted.
         /// </summary>
-        bool _isShowableData(JSONNode titleNode)
+        bool _isShowableData(JSONNode json)
         {
-            if (string.IsNullOrEmpty(titleNode["chosen_title"]["title"]))
+            if (string.IsNullOrEmpty(json["chosen_title"]["title"]))
             {
                 return false;
             }
-            if (string.IsNullOrEmpty(titleNode["chosen_title"]["message"]))
+            if (string.IsNullOrEmpty(json["chosen_title"]["message"]))
             {
                 return false;
             }
-            if (string.IsNullOrEmpty(titleNode["chosen_title"]["url"]))
+            if (string.IsNullOrEmpty(json["chosen_title"]["url"]))
             {
                 return false;
             }
-            if (string.IsNullOrEmpty(titleNode["chosen_title"]["img"]))
+            if (string.IsNullOrEmpty(json["chosen_title"]["img"]))
             {
                 return false;
             }

@@ -117,7 +117,7 @@ public class Ticker : MonoBehaviour {
         tickerManager.delete_count++;
 
         //背景透明化（ついでに中身も消えて行く)
-        bg.DOFade(0,0.5f);
+        bg.DOFade(0,alpha_duration);
 
         // The GameObject is destroyed only when the slide to FROM_X completes.
         rectTransform.DOAnchorPosX(FROM_X, appear_duration).OnComplete(() => {
