@@ -138,8 +138,7 @@ public class GameUtil: Tack.SingletonMonoBehaviour<GameUtil> {
 
 	public static string getRandString(int length = 12)
 	{
-		var rand_str = System.Guid.NewGuid().ToString("N").Substring(0, length);
-		return rand_str;
+		return System.Guid.NewGuid().ToString("N").Substring(0, length);
 	}
 
     /// オンライン判定

@@ -36,26 +36,26 @@ public class MasterTableBase<T>
     private void ParseLine(string line, string[] headerElements)
     {
         // There is no quoting, so a comma inside a value always splits it.
-        var value = line.Split(',');
+        var values = line.Split(',');
 
         // 空行
-        if (value.Length == 1)
+        if (values.Length == 1)
         {
             // Any line without a comma is treated as empty and skipped.
             return;
         }
 
-        if (value.Length != headerElements.Length)
+        if (values.Length != headerElements.Length)
         {
             Debug.LogWarning(string.Format("can't load: {0}", line));
             return;
         }
 
         var param = new Dictionary<string, string>();
-        for (int i = 0; i < value.Length; i++)
+        for (int i = 0; i < values.Length; i++)
         {
             // Duplicate header names throw here, because Dictionary.Add rejects repeated keys.
-            param.Add(headerElements[i], value[i]);
+            param.Add(headerElements[i], values[i]);
         }
 
         T m = new T();

@@ -133,8 +133,8 @@ public class MissionManager : MonoBehaviour
         this._refreshCompleteStatus ("get_yellow", level);
 	}
 	private void onBestScoreChange(){
-		var total_score = common.score.high_score;
-        this._refreshCompleteStatus ("bestscore", total_score);
+		var best_score = common.score.high_score;
+        this._refreshCompleteStatus ("bestscore", best_score);
 	}
 
 	private void onTotalScoreChange(){

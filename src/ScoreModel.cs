@@ -220,10 +220,9 @@ public class ScoreModel : Tack.SingletonMonoBehaviour<ScoreModel>
         temp /= 10;
         tempList[4] = temp % 10;
         temp /= 10;
-        string targetScoreRank = string.Empty;
         // The title is the ten-thousands word, then the thousands letter, then the hundreds mark:
         // 12345 gives "SUPER A", 1500 gives "B+" and 24800 gives "HYPER SS++".
-        targetScoreRank = _get10000Score(tempList[4]) + _get1000Score(tempList[3]) + _get100Score(tempList[2]);
+        string targetScoreRank = _get10000Score(tempList[4]) + _get1000Score(tempList[3]) + _get100Score(tempList[2]);
 
         // Below 1000 the digit title is replaced by C (700 to 999), D (300 to 699) or E.
         if (score < 1000)

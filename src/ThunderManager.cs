@@ -77,8 +77,6 @@ public class ThunderManager : MonoBehaviour
     }
 
     public IEnumerator exec() {
-        int thunder_count = SaveWrapper.getInt(KeyDefine.LAST_THUNDER_COUNT);
-
         // The use is spent before any effect plays, so the stored count already shows the lower
         // value while the animation runs.
         SaveWrapper.decrementInt(KeyDefine.LAST_THUNDER_COUNT);
@@ -111,7 +109,7 @@ public class ThunderManager : MonoBehaviour
         common.sound.thunderMove(true);
         yield return new WaitForSeconds(1.5f);
 
-        foreach (var thunder in targetBlockList)
+        foreach (var target in targetBlockList)
         {
             VibrationWrapper.impact(3);
             common.sound.maxLevelup(5);
@@ -119,22 +117,22 @@ public class ThunderManager : MonoBehaviour
             thunderIconObj.DOShakeScale(0.5f,2);
             yield return StartCoroutine( common.ui.changeCameraColor(Pallete.LIGHTGRAY, 0.1f) );
 
-            Block block = thunder.GetComponent<Block>();
+            Block block = target.GetComponent<Block>();
             Block.BlockInfo info = block.info;
-            SpriteRenderer sr = thunder.GetComponent<SpriteRenderer>();
+            SpriteRenderer sr = target.GetComponent<SpriteRenderer>();
 
             block.execRedParticle(info.level);
 
-            bc.animator.win(thunder.gameObject, 1);
-            common.record.incrementCollectionCount(thunder);
-            common.stone.rareDefeat(thunder.position, info.rarity, info.value);
+            bc.animator.win(target.gameObject, 1);
+            common.record.incrementCollectionCount(target);
+            common.stone.rareDefeat(target.position, info.rarity, info.value);
 
             // The block fades out and is hidden, then reactivated as yellow level 1 so it
             // reappears as a new block.
             sr.DOFade(0, 0.1f);
             yield return new WaitForSeconds(0.1f);
 
-            thunder.gameObject.SetActive(false);
+            target.gameObject.SetActive(false);
 
             yield return StartCoroutine( common.ui.changeCameraColor(Pallete.GRAY, 0.3f) );
 
@@ -142,12 +140,12 @@ public class ThunderManager : MonoBehaviour
 
             info.type = Block.Type.YELLOW;
             info.level = 1;
-            thunder.gameObject.SetActive(true);
+            target.gameObject.SetActive(true);
 
-            bc.manager.updateBlockInfo(thunder.gameObject, info);
+            bc.manager.updateBlockInfo(target.gameObject, info);
 
             sr.DOFade(1, 0.5f);
-            bc.animator.levelUp(thunder.gameObject, info.level);
+            bc.animator.levelUp(target.gameObject, info.level);
 
             common.sound.play("Item1A");
 

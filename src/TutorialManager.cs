@@ -363,8 +363,7 @@ public class TutorialManager : MonoBehaviour {
 	 **/
 	private void _postBlock(int id, bool is_appeal = false){
 		this._setNextBlockInfo(id);
-		Vector3 position = new Vector3();
-		position = this.bc.generator.convertPosition(info.col_pos, info.row_pos);
+		Vector3 position = this.bc.generator.convertPosition(info.col_pos, info.row_pos);
 		var obj = GameObject.Instantiate (BlockPrefab, position, this.transform.rotation);
 		obj.transform.localPosition = position;
 		obj.transform.GetComponent<SpriteRenderer>().DOFade(1f, 0.5f);
@@ -374,7 +373,6 @@ public class TutorialManager : MonoBehaviour {
 		this.blockList = GameObject.Find ("BlockList");
 		obj.transform.parent = blockList.transform;
 		if (is_appeal) {
-			Vector3 anchor = obj.transform.position;
 			this.bc.animator.levelUp (obj, 1);
 		}
 	}
@@ -445,8 +443,7 @@ public class TutorialManager : MonoBehaviour {
 	 * 基本的に記録完了時にアドバイスモードがオフになる.
 	 */
 	public void	updateAdviceMode(){
-		bool is_complete_all_achivements = false;
-		is_complete_all_achivements = SaveWrapper.getBool (KeyDefine.TUTORIAL_IS_COMPLETE_ALL_ACHIVEMENTS);
+		bool is_complete_all_achivements = SaveWrapper.getBool (KeyDefine.TUTORIAL_IS_COMPLETE_ALL_ACHIVEMENTS);
 		//お試しモードならTrueがので、メソッドの仕様としてアドバイスが無しを返したいのでここで代入.
 		if (this.is_demo) {
 			is_complete_all_achivements = true;
