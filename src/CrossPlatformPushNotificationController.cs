@@ -14,7 +14,6 @@ public class CrossPlatformPushNotificationController : MonoBehaviour
 
     }
 
-    private static OneSignal.NotificationReceived wd;
     private static void HandleNotification(string message, Dictionary<string, object> additionalData, bool isActive)
     {
 		Debug.Log("Handle push notification from One Signal");

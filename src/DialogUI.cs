@@ -111,8 +111,7 @@ public class DialogUI : MonoBehaviour {
     }
 
     Transform _createButton () {
-        GameObject obj = Instantiate(_button.gameObject) as GameObject;
-        Transform button = obj.transform;
-        return button;
+        GameObject obj = Instantiate(_button.gameObject);
+        return obj.transform;
     }
 }

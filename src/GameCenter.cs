@@ -6,8 +6,6 @@ using UnityEngine.SocialPlatforms.GameCenter;
 public class GameCenter {
     static bool isAvailable = false;
 
-    static System.Action<bool> vd;
-
     // 認証処理
     public static void Auth() {
         Social.localUser.Authenticate(ProcessAuthentication);

@@ -36,7 +36,7 @@ public class MainMenuManager : MonoBehaviour
 	void removeRow(string obj_name)
 	{
 		// Each named row must exist under View/ScrollView/List, otherwise .gameObject throws.
-		GameObject adtype = menuListCanvas.Find("View/ScrollView/List/" + obj_name).gameObject;
-		GameObject.Destroy(adtype);
+		GameObject row = menuListCanvas.Find("View/ScrollView/List/" + obj_name).gameObject;
+		GameObject.Destroy(row);
 	}
 }

@@ -22,7 +22,7 @@ public class RecordModel : Tack.SingletonMonoBehaviour<RecordModel>
     {
         // The count key is the name of the child "Icon" sprite, so renaming the sprite starts a
         // new count.
-        var key = ((SpriteRenderer)t.Find("Icon").transform.GetComponent<SpriteRenderer>()).sprite.name;
+        var key = t.Find("Icon").transform.GetComponent<SpriteRenderer>().sprite.name;
         SaveWrapper.incrementInt(KeyDefine.COLLECTION_COUNT_ID_ + key);
     }
 }

@@ -3,7 +3,7 @@ using DG.Tweening;
 
 public class ThunderParticle : YellowParticle
 {
-    protected Vector3 scoreVec3;
+    protected Vector3 stonePosition;
     protected Vector3 startPos;
     protected Vector3 spreadPos;
 
@@ -13,7 +13,7 @@ public class ThunderParticle : YellowParticle
     /// </summary>
     void Awake()
     {
-        scoreVec3 = GameObject.Find("EndPositions/StonePosition").transform.position;
+        stonePosition = GameObject.Find("EndPositions/StonePosition").transform.position;
         startPos = transform.position;
         _spread();
     }
@@ -33,8 +33,8 @@ public class ThunderParticle : YellowParticle
     protected void _move()
     {
         float offset = 0.1f;
-        float target_x = Random.Range(scoreVec3.x - offset, scoreVec3.x + offset);
-        transform.DOMove(new Vector3(target_x, scoreVec3.y, 0f), 0.5f).SetEase(Ease.Linear).SetDelay(0.2f).OnComplete(_fade);
+        float target_x = Random.Range(stonePosition.x - offset, stonePosition.x + offset);
+        transform.DOMove(new Vector3(target_x, stonePosition.y, 0f), 0.5f).SetEase(Ease.Linear).SetDelay(0.2f).OnComplete(_fade);
     }
 
     protected void _fade()

@@ -5,10 +5,6 @@ using UnityEngine.UI;
 public class TimeManager : MonoBehaviour
 {
 
-    public TimeManager()
-    {
-    }
-
     public static void updateLastSaveDate(string key)
     {
         DateTime now = System.DateTime.Now;
@@ -29,15 +25,15 @@ public class TimeManager : MonoBehaviour
 
     private static string _getLastSaveDateString(string key)
     {
-        string now = PlayerPrefs.GetString(key);
+        string last = PlayerPrefs.GetString(key);
 
         // A missing key is first written with the current time. The first call then returns about
         // 0 seconds instead of failing to parse.
-        if (string.IsNullOrEmpty(now))
+        if (string.IsNullOrEmpty(last))
         {
             updateLastSaveDate(key);
             return _getLastSaveDateString(key);
         }
-        return now;
+        return last;
     }
 }
