@@ -211,12 +211,12 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
 		return PurchaseProcessingResult.Complete;
 	}
 
-	public void OnPurchaseFailed (Product item, PurchaseFailureReason r)
+	public void OnPurchaseFailed (Product item, PurchaseFailureReason reason)
 	{
 		var message = string.Empty;
 		this._commonPurchaseEnd ();
 
-		switch (r) {
+		switch (reason) {
 		case PurchaseFailureReason.UserCancelled:
 			this.common.ticker.add(StringManager.Instance.get("TICKER_PURCHASE_CANCEL"));
 			message = "purchase canceled";
@@ -229,7 +229,7 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
 
 		Debug.Log (message);
 
-		Debug.LogError ("IAP: purchase fail reason:" + r);
+		Debug.LogError ("IAP: purchase fail reason:" + reason);
 	}
 
 	//--------------------------------------------------------------

@@ -100,16 +100,16 @@ public class SoundManager : MonoBehaviour {
 			//Android　Native Audio
 			if(GameUtil.isAndroid()){
 
-				var vn = string.Empty;
+				var native_name = string.Empty;
 				foreach (string val in this.AndroidNativeList) {
 					if (this.name == val) {
-						vn = val;
+						native_name = val;
 						break;
 					}
 				}
 
-				if (vn != string.Empty && !GameUtil.isEditor()) {
-					AndroidNativeAudio.play (this.dic[vn], 1f, -1f, 1, 0, 1f);
+				if (native_name != string.Empty && !GameUtil.isEditor()) {
+					AndroidNativeAudio.play (this.dic[native_name], 1f, -1f, 1, 0, 1f);
 				}else{
 					AudioManager.Instance.PlaySe (this.name);
 				}

@@ -552,7 +552,7 @@ namespace Sick
             var param = DialogManager.createParam();
             param.title = StringManager.Instance.get("DIALOG_PLAY_STOP_TITLE", null);
             param.message = StringManager.Instance.get("DIALOG_PLAY_STOP_MESSAGE", null);
-            param.cancel_index = 1;
+            param.cancel_index = DialogManager.CANCEL_INDEX;
             param.buttonNames = new string[] {
                 StringManager.Instance.get("WORD_OK", null),
                 StringManager.Instance.get("WORD_CANCEL", null)
@@ -591,7 +591,7 @@ namespace Sick
             var param = DialogManager.createParam();
             param.title = StringManager.Instance.get("DIALOG_PLAY_STOP_TITLE", null);
             param.message = StringManager.Instance.get("DIALOG_PLAY_STOP_MESSAGE", null);
-            param.cancel_index = 1;
+            param.cancel_index = DialogManager.CANCEL_INDEX;
             param.buttonNames = new string[] {
                 StringManager.Instance.get("WORD_OK", null),
                 StringManager.Instance.get("WORD_CANCEL", null)
@@ -710,7 +710,7 @@ FindObjectOfType<DialogManager>().add(paramad);
             var param = DialogManager.createParam();
             param.title = StringManager.Instance.get("DIALOG_PLAY_INTERRUPTION_TITLE", null);
             param.message = StringManager.Instance.get("DIALOG_PLAY_INTERRUPTION_MESSAGE", null);
-            param.cancel_index = 1;
+            param.cancel_index = DialogManager.CANCEL_INDEX;
             param.buttonNames = new string[] {
                 StringManager.Instance.get("WORD_OK", null),
                 StringManager.Instance.get("WORD_CANCEL", null)
@@ -1016,7 +1016,6 @@ FindObjectOfType<DialogManager>().add(paramad);
         IEnumerator _changeColor(Color toColor, float duration) {
             Color fromColor = Camera.main.GetComponent<Camera>().backgroundColor;
 
-            float startTime = Time.time;   // 処理開始時間
             float endTime = Time.time + duration;
             float marginR = toColor.r - fromColor.r;
             float marginG = toColor.g - fromColor.g;
@@ -1058,7 +1057,7 @@ FindObjectOfType<DialogManager>().add(paramad);
 
             string buy_message = StringManager.Instance.get("WORD_BUY", StringManager.Instance.get("WORD_STONE", null));
             string video_button_name = StringManager.Instance.get("USE_THUNDER_VIDEO_BUTTON", null);
-            int k = 1;//動画ボタンがない時はKは１
+            int giveup_index = 1;//動画ボタンがない時はgiveup_indexは１
 
             if (common.stone.have_count >= need_stone_count) {
                 message += StringManager.Instance.get("USE_THUNDER_REMAIN", last_thunder_count.ToString());
@@ -1074,22 +1073,21 @@ FindObjectOfType<DialogManager>().add(paramad);
 
             string[] button_name;
 
-            // The video button is offered only when the saved count is exactly 3. k is the index
-            // of the give-up button, which is always last: 2 with the video button, 1 without.
+            // The video button is offered only when the saved count is exactly 3. giveup_index is
+            // the index of the give-up button, which is always last: 2 with the video button, 1 without.
             if (last_thunder_count == 3) {
                 button_name = new string[] { use_button_name, video_button_name,StringManager.Instance.get("WORD_GIVEUP", null) };
-                k = 2;
+                giveup_index = 2;
             } else {
                 button_name = new string[] { use_button_name,StringManager.Instance.get("WORD_GIVEUP", null) };
-                k = 1;
+                giveup_index = 1;
             }
 
             //サンダーを使うか、石を買うかの最後の選択ダイアログ
             var param = DialogManager.createParam();
-            param = DialogManager.createParam();
             param.title = StringManager.Instance.get("WORD_CANT_MOVE", null);
             param.message = message;
-            param.cancel_index = k;
+            param.cancel_index = giveup_index;
             param.buttonNames = button_name;
 
             param.callback = (s) =>
@@ -1167,23 +1165,21 @@ common.ticker.add(StringManager.Instance.get("TICKER_LOAD_ERROR", null));
             string reward_button = StringManager.Instance.get("REWARD_STONE_BUTTON", new string[] { StringManager.Instance.get("WORD_STONE", null), reward_stone_count.ToString() });
             var param = DialogManager.createParam();
 
-            param = DialogManager.createParam();
             param.title = common.score.getScoreRank(common.score.current_score);
 
-            // Despite its name, current_score holds the bonus stones derived from the score, not
-            // the score itself. The reward button below needs at least 2 of them.
-            int current_score = common.stone.getGameoverStone(common.score.current_score);
+            // The bonus stones derived from the score. The reward button below needs at least 2 of them.
+            int gameover_stone = common.stone.getGameoverStone(common.score.current_score);
             bool is_got_gameover_stone = SaveWrapper.getBool(KeyDefine.IS_GOT_GAMEOVER_STONE, false);
             bool is_got_reward_stone = SaveWrapper.getBool(KeyDefine.IS_GOT_REWARD_STONE, false);
 
             // The bonus is paid once per saved IS_GOT_GAMEOVER_STONE flag, and the flag is written
             // right after paying. Reopening this dialog after share, review or the video reward
             // therefore never pays twice.
-            if (current_score > 0 && !is_got_gameover_stone)
+            if (gameover_stone > 0 && !is_got_gameover_stone)
             {
                 common.particle.confetti(common.score.current_score);
-                common.stone.gain(current_score);
-                param.message = _getScoreMessages(current_score) + "\n\n";
+                common.stone.gain(gameover_stone);
+                param.message = _getScoreMessages(gameover_stone) + "\n\n";
                 //フラグ立て
                 SaveWrapper.setBool(KeyDefine.IS_GOT_GAMEOVER_STONE, true);
 
@@ -1199,7 +1195,7 @@ common.ticker.add(StringManager.Instance.get("TICKER_LOAD_ERROR", null));
             // always last and cancel_index points at it: 4 buttons give 3, 3 give 2, 2 give 1.
             if (SaveWrapper.getInt(KeyDefine.GAMEOVER_COUNT, 0) >= 5 && !SaveWrapper.getBool(KeyDefine.REVIEW_DONE)) {
                 common.review.RequestReviewPopUpForIos();
-                if (!is_got_reward_stone && current_score >= 2) {
+                if (!is_got_reward_stone && gameover_stone >= 2) {
                     param.cancel_index = 3;
                     buttons = new string[] {
                         StringManager.Instance.get("WORD_SHARE", null),
@@ -1215,7 +1211,7 @@ common.ticker.add(StringManager.Instance.get("TICKER_LOAD_ERROR", null));
                         StringManager.Instance.get("WORD_RETRY", null)
                     };
                 }
-            } else if (!is_got_reward_stone && current_score >= 2){
+            } else if (!is_got_reward_stone && gameover_stone >= 2){
                 param.cancel_index = 2;
                 buttons = new string[] {
                     StringManager.Instance.get("WORD_SHARE", null),
