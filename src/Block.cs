@@ -31,10 +31,7 @@ public class Block : MonoBehaviour
 		public	int				rarity	= 0;
 		public	int				value	= 0;
 		public	int				level	= 1;
-		/// <summary>
-		/// The default 0 is RED.
-		/// </summary>
-		public	Block.Type		type		= 0;
+		public	Block.Type		type		= Block.Type.RED;
 		public	bool			is_movable		= false;
 		public	bool			is_touchable	= true;
 		public 	bool			is_loaded		= false;
@@ -122,7 +119,7 @@ public class Block : MonoBehaviour
 	{
 		common.game.incrementCurrentTurn();
 		var 	next_position = bc.mover.getHarfMovePosition(gameObject.transform, dir);
-		bc.animator.moveAndDeleteBlock(gameObject.gameObject, gameObject.transform.position, next_position);
+		bc.animator.moveAndDeleteBlock(gameObject, gameObject.transform.position, next_position);
 	}
 
 	public void touchLevelup(Block fromBlockClass)
@@ -228,7 +225,7 @@ public class Block : MonoBehaviour
 		common.sound.win(block_info.level);
 		bc.animator.win(gameObject, defeater_level);
 
-		common.stone.rareDefeat( base.transform.position, defeater_rarity, defeater_value );
+		common.stone.rareDefeat( transform.position, defeater_rarity, defeater_value );
 		
 		touchClear ();
 	}

@@ -132,13 +132,13 @@ public class BlockAnimator : MonoBehaviour {
 
 	private void _layerChange(GameObject go, bool is_over){
 		
-		var layer1 = (is_over) ? "OnTheLevelUp" : "Default";
-		var layer2 = (is_over) ? "OnTheLevelUpUI" : "OnBlock";
+		var blockLayer = (is_over) ? "OnTheLevelUp" : "Default";
+		var childLayer = (is_over) ? "OnTheLevelUpUI" : "OnBlock";
 
-		go.transform.GetComponent<SpriteRenderer> ().sortingLayerName = layer1;
+		go.transform.GetComponent<SpriteRenderer> ().sortingLayerName = blockLayer;
 		// The Icon and Canvas children must switch with the block, or they would draw beneath it.
-		go.transform.Find("Icon").transform.GetComponent<SpriteRenderer> ().sortingLayerName = layer2;
-		go.transform.Find("Canvas").transform.GetComponent<Canvas> ().sortingLayerName = layer2;
+		go.transform.Find("Icon").transform.GetComponent<SpriteRenderer> ().sortingLayerName = childLayer;
+		go.transform.Find("Canvas").transform.GetComponent<Canvas> ().sortingLayerName = childLayer;
 
 	}
 }

@@ -11,7 +11,7 @@ public class BlockDesigner : MonoBehaviour {
 		common = GameObject.Find ("CommonClasses").transform.GetComponent<CommonClasses> ();
 	}
 
-	public void setBlockImage(GameObject block, Block.BlockInfo loadedClass){
+	public void setBlockImage(GameObject block, Block.BlockInfo newInfo){
 		var block_class = block.transform.GetComponent<Block> ();
 
 		//ブロック//
@@ -23,17 +23,17 @@ public class BlockDesigner : MonoBehaviour {
 
 		PanelMaster panel_data;
 		//アイコンデータ取得//
-		if (!loadedClass.is_loaded) {
+		if (!newInfo.is_loaded) {
 			panel_data = getIconData(block_class.info.level, block_class.info.type);                        
 			icon_sprite.sprite = Resources.Load<Sprite>( Define.GAMEICONS_PATH + panel_data.img);
 			block_class.info.rarity = panel_data.rarity;
 			block_class.info.value = panel_data.value;
 
 		}else{
-			panel_data = common.master.panel.getData( loadedClass.level, BlockManager.getBlockTypeString(loadedClass.type), loadedClass.rarity);
+			panel_data = common.master.panel.getData( newInfo.level, BlockManager.getBlockTypeString(newInfo.type), newInfo.rarity);
 			icon_sprite.sprite = Resources.Load<Sprite>( Define.GAMEICONS_PATH + panel_data.img);
-			block_class.info.rarity = loadedClass.rarity;
-			block_class.info.value = loadedClass.value;
+			block_class.info.rarity = newInfo.rarity;
+			block_class.info.value = newInfo.value;
 
 		}
 	}
@@ -95,7 +95,6 @@ public class BlockDesigner : MonoBehaviour {
     /// 黄色ブロック専用のランダム性の高いアイコンデータの取得処理
     /// </summary>
     private PanelMaster _getPanelDataRandomized(List<PanelMaster> list) {
-        PanelMaster ui;
         var hashtable = _getWeights();
         var new_hashtable = new Hashtable();
         // Copies the weights into a fresh table indexed from 0, and the rolled index picks the
@@ -104,8 +103,7 @@ public class BlockDesigner : MonoBehaviour {
             new_hashtable[i] = hashtable[i];
         }
         var randomIndex = Randomizer.makeRandomWithWeight(new_hashtable);
-        ui = list[randomIndex];
-        return ui;
+        return list[randomIndex];
     }
 
     private Hashtable _getWeights() {

@@ -95,8 +95,8 @@ public class BlockDragger : MonoBehaviour {
 
         // A block on the "OnTheLevelUp" layer is still playing its level-up animation and must not
         // be moved.
-        bool isHappyMaster = draggingObj.GetComponent<SpriteRenderer>().sortingLayerName == "OnTheLevelUp";
-        if(isHappyMaster)
+        bool isLevelingUp = draggingObj.GetComponent<SpriteRenderer>().sortingLayerName == "OnTheLevelUp";
+        if(isLevelingUp)
         {
             Debug.Log("<color=green>CantMove.AnimationIsNotFinished</color>");
             ableToDragging = false;
@@ -199,20 +199,18 @@ public class BlockDragger : MonoBehaviour {
 
     private BlockMover.MergeResult getMergeResult(GameObject fromBlock, BlockMover.Dir dir)
     {
-        Block fromBlockInfo = fromBlock.transform.GetComponent<Block>();
+        Block fromBlockClass = fromBlock.transform.GetComponent<Block>();
 
         // 動かすブロックを setup
         bc.mover.FromBlock = fromBlock;
 
         // 動かした結果の Merge 対象ブロックを explore
-        fromBlockInfo.setToBlock(dir);
+        fromBlockClass.setToBlock(dir);
 
         if (bc.mover.ToBlock == null)
         {
             return BlockMover.MergeResult.CANT_MERGE;
         }
-
-        Block toBlockInfo = bc.mover.ToBlock.GetComponent<Block>();
 
         // マージ実行
         return bc.mover.execMerge();

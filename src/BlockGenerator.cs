@@ -133,10 +133,8 @@ public class BlockGenerator : MonoBehaviour {
 			info.value = postedData[6];
 			info.is_loaded = true;
 
-			Vector3 from_pos = default(Vector3);
-
 			// Restored blocks drop in from two rows above their cell.
-			from_pos = convertPosition(info.col_pos, info.row_pos + 2);
+			Vector3 from_pos = convertPosition(info.col_pos, info.row_pos + 2);
 
 			yield return StartCoroutine(_commonSuffixLoadedBlock(info, from_pos));
 		}
@@ -147,7 +145,7 @@ public class BlockGenerator : MonoBehaviour {
 	/// Cell sizes and grid origins differ between the tutorial board and the normal board.
 	/// </summary>
 	public float _getBlockHeight() {
-		float delta = default(float);
+		float delta;
 		if (GameService.state == GameService.STATE.TUTORIAL) {
 			delta = 2.65f;
 		} else {
@@ -157,7 +155,7 @@ public class BlockGenerator : MonoBehaviour {
 	}
 
 	public float _getBlockWidth() {
-		float delta = default(float);
+		float delta;
 		if (GameService.state == GameService.STATE.TUTORIAL) {
 			delta = 2.22f;
 		} else {
@@ -167,7 +165,7 @@ public class BlockGenerator : MonoBehaviour {
 	}
 
 	float _getBlockMostLeftX() {
-		float destin_x = default(float);
+		float destin_x;
 		if (GameService.state == GameService.STATE.TUTORIAL) {
 			destin_x = -1.1f;
 		} else {
@@ -177,7 +175,7 @@ public class BlockGenerator : MonoBehaviour {
 	}
 
 	float _getBlockMostBottomY() {
-		float destin_y = default(float);
+		float destin_y;
 		if (GameService.state == GameService.STATE.TUTORIAL) {
 			destin_y = -2f;
 		} else {
@@ -286,7 +284,7 @@ public class BlockGenerator : MonoBehaviour {
 		Vector3 to_pos = convertPosition(info.col_pos, info.row_pos);
 
 		// ブロック発生
-		GameObject blockObj = (GameObject) Instantiate(
+		GameObject blockObj = Instantiate(
 			BlockPrefab, from_pos, transform.rotation);
 		(blockObj.transform.GetComponent<SpriteRenderer>()).DOFade(1f, 0.1f);
 		common.sound.blockAppear();

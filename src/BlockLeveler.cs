@@ -59,11 +59,11 @@ public class BlockLeveler : MonoBehaviour {
 	/// Updates both the stored level and the label in the block's "Canvas/Text" child.
 	/// </summary>
 	public void setBlockLevel(GameObject block, int level) {
-		Block info = block.transform.GetComponent<Block>();
-		Text text = ((GameObject)block.transform.Find("Canvas/Text").gameObject)
+		Block blockClass = block.transform.GetComponent<Block>();
+		Text text = block.transform.Find("Canvas/Text").gameObject
 			.transform.GetComponent<Text>();
 
-		info.info.level = level;
+		blockClass.info.level = level;
 		text.text = level.ToString();
 	}
 

@@ -62,13 +62,13 @@ public class BlockMover : MonoBehaviour
 		if (FromBlockClass.info.id == ToBlockClass.info.id) { return false; }
 
 		// 場所の差分を出して、-1か1なら隣接していると判定
-		float col_pos	= Mathf.Abs (FromBlockClass.info.col_pos - ToBlockClass.info.col_pos);
-		float row_pos	= Mathf.Abs (FromBlockClass.info.row_pos - ToBlockClass.info.row_pos);
+		float col_diff	= Mathf.Abs (FromBlockClass.info.col_pos - ToBlockClass.info.col_pos);
+		float row_diff	= Mathf.Abs (FromBlockClass.info.row_pos - ToBlockClass.info.row_pos);
 
 		// Exactly one offset must be 1, so diagonal neighbours (1,1) and distant blocks are
 		// rejected before any type rule.
-		if ((col_pos == 0 && row_pos == 1) ||
-			(col_pos == 1 && row_pos == 0))
+		if ((col_diff == 0 && row_diff == 1) ||
+			(col_diff == 1 && row_diff == 0))
 		{
 			return isMovablePositionDetail (FromBlockClass, ToBlockClass, is_play_move);
 		}

@@ -212,17 +212,17 @@ public class BlockManager : MonoBehaviour {
     private void onGetYellow(NotificationCenter.Notification note) {
         object objLevel = note.data ["level"];
         // The "level" value is expected to be a string. The cast throws for any other type.
-        int num = GameUtil.Instance.convertStrToInt ((string)objLevel);
-        int unlockType = 0;
-        switch (num) {
-        // Levels 4 and 5 do nothing for now. Only level 6 unlocks the rare panel, with type 3.
+        int level = GameUtil.Instance.convertStrToInt ((string)objLevel);
+        int unlockLevel = 0;
+        switch (level) {
+        // Levels 4 and 5 do nothing for now. Only level 6 unlocks the rare panel, with level 3.
         case 4:
             break;
         case 5:
             break;
         case 6:
-            unlockType = 3;
-            common.unlock.exec (Sick.UnlockManager.TYPE.RARE_PANEL, unlockType);
+            unlockLevel = 3;
+            common.unlock.exec (Sick.UnlockManager.TYPE.RARE_PANEL, unlockLevel);
             break;
         default:
             break;
