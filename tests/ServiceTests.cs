@@ -151,9 +151,9 @@ public class ServiceTests : GameTest
 		try {
 			var table = new MasterTableBase<Row>();
 			// A device whose culture writes decimals with a comma still reads the dots.
+			var culture = CultureInfo.CurrentCulture;
 			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-			table.Load("Test/" + name);
-			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			try { table.Load("Test/" + name); } finally { CultureInfo.CurrentCulture = culture; }
 			Assert.Equal(new[] { "1 alpha 1.5", "0 beta 0" }, table.All.Select(r => r.id + " " + r.name + " " + r.rate));
 			Assert.Equal(new[] { "warning: can't load: 2,short,", "warning: can't load: 4,a,b,c,d" }, logs.Where(l => l.StartsWith("warning")));
 		} finally {
